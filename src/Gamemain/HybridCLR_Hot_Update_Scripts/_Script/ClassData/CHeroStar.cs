@@ -1,0 +1,6 @@
+public class CHeroStar
+{
+    public byte star;
+    public uint count;
+    public uint cost;
+}

@@ -1,0 +1,6 @@
+public class CHireCost
+{
+    public ushort level;
+    public uint price;
+    public uint time;
+}

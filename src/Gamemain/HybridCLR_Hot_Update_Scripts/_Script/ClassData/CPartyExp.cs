@@ -1,0 +1,6 @@
+public class CPartyExp
+{
+    public ushort level;
+    public uint count;
+    public uint exp;
+}

@@ -1,0 +1,5 @@
+public class CSkillPoint
+{
+    public byte buyCount;
+    public uint cost;
+}

@@ -1,0 +1,6 @@
+public class SuijiName
+{
+    public string ming;
+    public string xing;
+    public string xingming;
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+public class CEveryTask
+{
+    public uint id;				        // id 
+    public uint condition;		        // 条件 
+    public List<Save2DBStr> rewardCoin = new List<Save2DBStr>();  // 货币奖励 
+    public List<ThirdStr> rewardItem = new List<ThirdStr>();      // 物品奖励
+    public string desc;			// 描述
+    public string name;			// 名称
+    public string icon;			// 图标
+
+
+    public CEveryTask()
+    {
+        rewardCoin = new List<Save2DBStr>();
+        rewardItem = new List<ThirdStr>();
+    }
+}
