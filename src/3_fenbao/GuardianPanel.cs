@@ -337,7 +337,7 @@ public class GuardianPanel : MonoBehaviour
         }
         UtilManager.Log("升级守护兽.使用的为" + ((flag == 1) ? "金币" : "宝石"));
         Up_MoneyType = flag;
-        BinaryStream bs = new BinaryStream((ushort)_MsgType.shouhu_up);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.UP_SHOUHU);
         bs.WriteByte((byte)flag);
         GameCenter.instance_.network_.StreamToServer(bs);
     }
@@ -366,7 +366,7 @@ public class GuardianPanel : MonoBehaviour
     void ChangeShouhuTypeSen(CtrlEventAcceptor acceptor, int flag, object obj)
     {
         nowChangeType = (byte)flag;
-        BinaryStream bs = new BinaryStream((ushort)_MsgType.shouhu_type_chg);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.CHANGE_PARTY_SHOUHU);
         bs.WriteByte((byte)flag);
         GameCenter.instance_.network_.StreamToServer(bs);
         UtilManager.Log("修改公会守护兽类型为:" + (ChengzhangType)flag);

@@ -149,7 +149,7 @@ public class FirstHelpManager:MonoBehaviour
 
     private static void FinishFirstHelpSen()
     {
-        BinaryStream blog = new BinaryStream((UInt16)EC2S.C_FINISH_GUIDE);
+        BinaryStream blog = new BinaryStream((UInt16)MSGTYPE_C2LOGIC.FINISH_GUIDE);
         blog.WriteUint(curExcuteFirstHelp.targetID);
 
         GameCenter.instance_.network_.StreamToServer(blog);

@@ -49,12 +49,12 @@ public class GameCenter : MonoBehaviour
             return;
         if (gameState_ == (ushort)GameState.LOGIN_STATE)    //登录界面心跳，此时不能发送最新通讯
         {
-            BinaryStream blog = new BinaryStream((UInt16)EC2S.C_TEST);
+            BinaryStream blog = new BinaryStream((UInt16)MSGTYPE_C2LOGIN.HEARTBEAT);
             network_.StreamToServer(blog);
         }
         else//发送最新通讯
         {
-            BinaryStream blog = new BinaryStream((UInt16)EC2S.C_NEW_SYSTEM);
+            BinaryStream blog = new BinaryStream((UInt16)MSGTYPE_C2LOGIC.HEARTBEAT);
             network_.StreamToServer(blog);
         }
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Logic;
 public class JoinPartyPanel : MonoBehaviour {
     public CtrlEventAcceptor btnQuit_, btnCreate_, btnFind_, btnJoin_,btnSelect_,btnCreateSend_;
     public GameObject createPanel_, findPanel_, joinPanel_,selectPanel_,selectContent_;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Logic;
 using LitJson;
 public class LoginPanel : MonoBehaviour {
 
@@ -8,6 +7,7 @@ public class LoginPanel : MonoBehaviour {
 	public UIButton enterGame_;
 	public UIInput userName_, password_;
     public static LoginPanel instance_;
+    public static string serverIp_ = "203.0.113.10";                                             //服务器地址（启动参数可改）
     private string audioPath = GamePath.S_PATH_AUDIO+"Main/LoginBackMusic";                       
 	// Use this for initialization
 	void Start () {
@@ -38,7 +38,7 @@ public class LoginPanel : MonoBehaviour {
         PlayerPrefs.SetString("useName", username);
         PlayerPrefs.SetString("password", password);
 
-        bool result = GameCenter.instance_.network_.Connect("203.0.113.10", Convert.ToInt32("7000"));
+        bool result = GameCenter.instance_.network_.Connect(serverIp_, Convert.ToInt32("7000"));
         UtilManager.Log("result is " + result);
         if (!result)
         {

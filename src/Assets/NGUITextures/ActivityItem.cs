@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using netInterface;
 
 /// <summary>
 /// Activity item.活动页面每一个活动对应的预设
@@ -24,7 +23,7 @@ public class ActivityItem : MonoBehaviour {
 
 	void Start () 
     {
-        CtrlEventManager.AddClickListen(UtilManager.GetFullName(this.transform), new CtrlEventManager.StaticCallBack(GetRewardSen));
+        CtrlEventManager.AddClickListen(UtilManager.GetFullName(this.transform), new StaticCallBack(GetRewardSen));
 	}
 
     /// <summary>

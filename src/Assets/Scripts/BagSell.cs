@@ -102,7 +102,7 @@ public class BagSell : MonoBehaviour {
     sellCount = int.Parse(lab_selectcount.text);
     if (sellType == BagItem.ITEM_TYPE) {
 
-      BinaryStream stream = new BinaryStream((ushort)Command.EC_USEBAGITEM_REQ);
+      BinaryStream stream = new BinaryStream((ushort)MSGTYPE_C2LOGIC.SELL_ITEM);
       stream.WriteUShort(1);
       stream.WriteUint(sellItem_I.id);
       UtilManager.Log("出售物品：" + sellItem_I.id);
@@ -110,7 +110,7 @@ public class BagSell : MonoBehaviour {
       GameCenter.instance_.network_.StreamToServer(stream);
     }
     else if (sellType == BagItem.EQUIP_TYPE) {
-      BinaryStream packet = new BinaryStream((ushort)Command.EC_SELLEQUIP_REQ);
+      BinaryStream packet = new BinaryStream((ushort)MSGTYPE_C2LOGIC.SELL_EQUIP);
       packet.WriteUint(sellItem_E.id);
       UtilManager.Log("出售装备：" + sellItem_E.id);
       packet.WriteUint(uint.Parse(lab_selectcount.text));
@@ -118,7 +118,7 @@ public class BagSell : MonoBehaviour {
 
     }
     else if (sellType == BagItem.SUIPIAN_TYPE) {
-      BinaryStream packet = new BinaryStream((ushort)Command.EC_SELLSUIPIAN_REQ);
+      BinaryStream packet = new BinaryStream((ushort)MSGTYPE_C2LOGIC.SELL_SUIPIAN);
       packet.WriteUint(sellItem_S.id);
       UtilManager.Log("出售碎片ID：" + sellItem_S.id);
       packet.WriteUint(uint.Parse(lab_selectcount.text));

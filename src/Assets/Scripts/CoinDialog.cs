@@ -65,7 +65,7 @@ public class CoinScript : MonoBehaviour {
   //宝石兑换发送
   private void ChangeCoinSen(CtrlEventAcceptor acceptor, int flag, object obj) {
     CoinScript.instance_ = this;
-    BinaryStream packet = new BinaryStream((ushort)Command.EC_CHANGEGOLD_REQ);
+    BinaryStream packet = new BinaryStream((ushort)MSGTYPE_C2LOGIC.BAOSHITOGOLD);
     GameCenter.instance_.network_.StreamToServer(packet);    
   }
   //宝石兑换返回

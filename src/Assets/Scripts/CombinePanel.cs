@@ -49,7 +49,7 @@ public class CombinePanel : MonoBehaviour {
 				UtilManager.IsNullTips(null,"金币不足，无法合成");
 				return;				
 			}
-			BinaryStream mBS = new BinaryStream((ushort)MsgClient2ChsId.CSC_COMPOSE_UP);
+			BinaryStream mBS = new BinaryStream((ushort)MSGTYPE_C2LOGIC.HECHENG_SUIPIAN);
 			Debug.Log("合成碎片ID："+combineId);
 			mBS.WriteUint(combineId);
 			GameCenter.instance_.network_.StreamToServer(mBS);		

@@ -137,7 +137,7 @@ public class DailyLoginPanel : MonoBehaviour {
 	
 	private void InitSen()
 	{
-		BinaryStream mBS = new BinaryStream((ushort)MsgClient2ChsId.CSC_QIANDAO_INFO);
+		BinaryStream mBS = new BinaryStream((ushort)MSGTYPE_C2LOGIC.GET_QIANDAO);
 		GameCenter.instance_.network_.StreamToServer(mBS);
 	}
 	public void InitRet(ushort QiandaoCount,QiandaoFlag qf)
@@ -265,7 +265,7 @@ public class DailyLoginPanel : MonoBehaviour {
 	private void ReceivedSen()
 	{
 		IsSending = true;
-		BinaryStream mBS = new BinaryStream((ushort)MsgClient2ChsId.CSC_QIANDAO);
+		BinaryStream mBS = new BinaryStream((ushort)MSGTYPE_C2LOGIC.QIANDAO);
 		GameCenter.instance_.network_.StreamToServer(mBS);
 	}
 	public void ReceivedRet()

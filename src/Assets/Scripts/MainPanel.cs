@@ -105,7 +105,7 @@ public class MainPanel : MonoBehaviour
 
     void GetFreeTimeSen()
     {
-        BinaryStream bs = new BinaryStream((ushort)ProtocolID.ENUM_PID_GS2C_MF_RefreshFreeTime);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.GET_CHOUKA);
         GameCenter.instance_.network_.StreamToServer(bs);
     }
     public void GetFreeTimeRet(byte freeCount, uint greenWaitTime, uint redWaitTime)
@@ -361,7 +361,7 @@ public class MainPanel : MonoBehaviour
 
     public void OpenJJCSen()
     {
-        BinaryStream bs = new BinaryStream((ushort)ProtocolID.ENUM_PID_GS2C_MF_JJCFightInfo);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.GETJJC);
         GameCenter.instance_.network_.StreamToServer(bs);
     }
     public void OpenJJCRet(jjc_info myself,List<jjc_info> fighterList)

@@ -187,7 +187,7 @@ public class ShopPanel : MonoBehaviour {
 	private void ShopInfoSen(){
 		if(UtilManager.IsNullIdTips(shopId, "ShopPanel GetShopInfo Fail! shopId is null"))
 		{
-			BinaryStream target = new BinaryStream((ushort)ClientMsgSendDefine.CMSG_GET_SHOP);
+			BinaryStream target = new BinaryStream((ushort)MSGTYPE_C2LOGIC.GET_SHOP_INFO);
 			target.WriteUint(shopId);
 			GameCenter.instance_.network_.StreamToServer(target);
 		}
@@ -207,7 +207,7 @@ public class ShopPanel : MonoBehaviour {
 			}
 			if(UtilManager.IsNullIdTips(shopId, "ShopPanel GetShopUpdate Fail! shopId is null"))
 			{
-				BinaryStream target = new BinaryStream((ushort)ClientMsgSendDefine.CMSG_UPDATE_SHOP);
+				BinaryStream target = new BinaryStream((ushort)MSGTYPE_C2LOGIC.UPDATE_SHOP);
 				target.WriteUint(shopId);
 				GameCenter.instance_.network_.StreamToServer(target);
 			}
@@ -221,7 +221,7 @@ public class ShopPanel : MonoBehaviour {
 			}
 			if(UtilManager.IsNullIdTips(shopId, "ShopPanel GetShopUpdate Fail! shopId is null"))
 			{
-				BinaryStream target = new BinaryStream((ushort)ClientMsgSendDefine.CMSG_UPDATE_SHOP);
+				BinaryStream target = new BinaryStream((ushort)MSGTYPE_C2LOGIC.UPDATE_SHOP);
 				target.WriteUint(shopId);
 				GameCenter.instance_.network_.StreamToServer(target);
 			}
@@ -274,7 +274,7 @@ public class ShopPanel : MonoBehaviour {
 				return;
 			}
 		}
-		BinaryStream target = new BinaryStream((ushort)ClientMsgSendDefine.CMSG_BUY_ITEM);
+		BinaryStream target = new BinaryStream((ushort)MSGTYPE_C2LOGIC.BUY_SHOP_ITEM);
 		target.WriteUint(shopId);
 		target.WriteUint(buyItem.id);
 		target.WriteUint(buyItem.count);

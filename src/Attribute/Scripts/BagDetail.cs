@@ -1,5 +1,4 @@
 using UnityEngine;
-using netInterface;
 
 /// <summary>
 /// Bag detail.背包详情

@@ -81,7 +81,7 @@ using System.Runtime.CompilerServices;
 			{
 				if (!JustBack)
 				{
-					BinaryStream stream = new BinaryStream((ushort)1579);
+					BinaryStream stream = new BinaryStream((ushort)575);
 					stream.WriteUShort(m_MailList[Selecting].index);
 					GameCenter.instance_.network_.StreamToServer(stream);
 				}
@@ -153,9 +153,9 @@ using System.Runtime.CompilerServices;
 						HeroInfo heroInfo = new HeroInfo();
 						heroInfo.heroId = (uint)item.second;
 						heroInfo.playerId = UtilManager.GetPlayerInfo().id;
-						heroInfo.level = 1u;
+						heroInfo.level = 1;
 						heroInfo.star = info.defaultStar;
-						heroInfo.jie = 0u;
+						heroInfo.jie = 0;
 						heroInfo.skills = new List<Save2DBStr>();
 						for (int i = 0; i < 4; i++)
 						{

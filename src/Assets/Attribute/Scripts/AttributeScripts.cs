@@ -1,5 +1,4 @@
 using UnityEngine;
-using netInterface;
 
 public class AttributeItem : MonoBehaviour {
     public UILabel AttributeName;

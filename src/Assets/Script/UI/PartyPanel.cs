@@ -243,7 +243,7 @@ public class PartyPanel : MonoBehaviour
     //公会守护兽面板
     private void ShowGuardianPanelSen(CtrlEventAcceptor acceptor, int flag, object obj)
     {
-        BinaryStream bs = new BinaryStream((ushort)ToSever_Message.REQUEST_GONGHUISHOUHU);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.GET_SHOUHU);
         GameCenter.instance_.network_.StreamToServer(bs);
     }
     //显示公会守护兽界面
@@ -320,7 +320,7 @@ public class PartyPanel : MonoBehaviour
     //清空申请列表发送
     void ClearApplicationListSen(CtrlEventAcceptor acceptor, int flag, object obj)
     {
-        BinaryStream bs = new BinaryStream((ushort)ToSever_Message.REQUEST_GONGHUIREMOVEJOINLIST);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.CLEAR_JOIN_LIST);
         GameCenter.instance_.network_.StreamToServer(bs);
     }
 
@@ -354,7 +354,7 @@ public class PartyPanel : MonoBehaviour
             return;
         }
         UtilManager.Log("修改公告为" + Tips.value);
-        BinaryStream bs = new BinaryStream((ushort)ToSever_Message.REQUEST_GONGHUIXIUGAIGONGHUIGONGGAO);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.SET_TIPS);
         bs.WriteString(Tips.value);
         GameCenter.instance_.network_.StreamToServer(bs);
     }
@@ -384,7 +384,7 @@ public class PartyPanel : MonoBehaviour
     //公会设置发送  修改公会加入权限
     void GuildSetSen(CtrlEventAcceptor acceptor, int flag, object obj)
     {
-        BinaryStream bs = new BinaryStream((ushort)ToSever_Message.REQUEST_GONGHUISHEZHI);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.SET_INFO);
         bs.WriteByte((byte)Type);
         bs.WriteUint(nowIconID);
         bs.WriteUShort((ushort)NeedLv);
@@ -583,7 +583,7 @@ public class PartyPanel : MonoBehaviour
     void RefuseIntoSen(CtrlEventAcceptor acceptor, int flag, object obj)
     {
         selecting = ((CtrlEventAcceptor)acceptor).transform.parent;
-        BinaryStream bs = new BinaryStream((ushort)ToSever_Message.REQUEST_GONGHUIBUTONGYI);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.REMOVE_JOINER);
         bs.WriteUint((uint)flag);
         GameCenter.instance_.network_.StreamToServer(bs);
     }
@@ -597,7 +597,7 @@ public class PartyPanel : MonoBehaviour
             return;
         }
         selecting = ((CtrlEventAcceptor)acceptor).transform.parent;
-        BinaryStream bs = new BinaryStream((ushort)ToSever_Message.REQUEST_GONGHUITONGYI);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.AGREE_JOIN);
         bs.WriteUint((uint)flag);
         GameCenter.instance_.network_.StreamToServer(bs);
     }
@@ -621,7 +621,7 @@ public class PartyPanel : MonoBehaviour
     {
         party_join_t jm = selecting.GetComponent<ApplicationItem>().Info_;
         party_member_t member = new party_member_t();
-        member.position = (byte)Position.PartyLow;
+        member.position = (byte)PartyPosition.PartyLow;
         member.playerId = jm.playerId;
         member.name = jm.name;
         member.level = jm.level;

@@ -41,7 +41,7 @@ public class PartyTransitPanel : MonoBehaviour {
     //执法队列表请求发送（公会）
     void PartyPanelInitSen()
     {
-        BinaryStream bs = new BinaryStream((ushort)ToSever_Message.REQUEST_ZHIFADUILIEBIAO);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.GET_PARTY_INFO);
         GameCenter.instance_.network_.StreamToServer(bs);
     }
 
@@ -61,7 +61,7 @@ public class PartyTransitPanel : MonoBehaviour {
     //加入公会面板请求发送
     void JoinPartyPanelInitSen()
     {
-        BinaryStream bs = new BinaryStream((ushort)ToSever_Message.REQUEST_XIAZAIKEJIARUDEGONGHUILIEBIAO);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.GET_PARTIES);
         GameCenter.instance_.network_.StreamToServer(bs);
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using netInterface;
 
 /// <summary>
 /// Arena item.竞技面板我的挑战者列表中每项的预设
@@ -45,8 +44,8 @@ public class ArenaItem : MonoBehaviour {
             player_lv.text = jjcfighter.level.ToString();
             player_rank.text = jjcfighter.rank.ToString();
             player_power.text = ArenaPanel.instance_.RefreshTeamPower(jjcfighter.heroes).ToString();
-            CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_fight.transform), new CtrlEventManager.StaticCallBack(OpenBianduiPanel), (int)jjcfighter.playerId);
-            CtrlEventManager.AddClickListen(UtilManager.GetFullName(player_head.transform), new CtrlEventManager.StaticCallBack(OpenDetailPanel));
+            CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_fight.transform), new StaticCallBack(OpenBianduiPanel), (int)jjcfighter.playerId);
+            CtrlEventManager.AddClickListen(UtilManager.GetFullName(player_head.transform), new StaticCallBack(OpenDetailPanel));
         }
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using netInterface;
 
 /// <summary>
 /// Arena more detail.竞技面板排行界面详情预设
@@ -17,7 +16,7 @@ public class ArenaMoreDetail : MonoBehaviour {
     public UISprite bg_black;
      
     void Start () {
-        CtrlEventManager.AddClickListen(UtilManager.GetFullName(bg_black.transform),new CtrlEventManager.StaticCallBack(Quit));
+        CtrlEventManager.AddClickListen(UtilManager.GetFullName(bg_black.transform),new StaticCallBack(Quit));
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using netInterface;
 
 /// <summary>
 /// Arena rank item.竞技面板排行界面每个玩家排行预设
@@ -61,7 +60,7 @@ public class ArenaRankItem : MonoBehaviour {
             rank_num2.gameObject.SetActive(true);
         }
 
-        CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_info.transform), new CtrlEventManager.StaticCallBack(OpenMoreDetail));
+        CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_info.transform), new StaticCallBack(OpenMoreDetail));
     }
 
     private void OpenMoreDetail(CtrlEventAcceptor acceptor, int flag, object obj)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using netInterface;
 
 /// <summary>
 /// Arena rank panel.排行面板
@@ -23,7 +22,7 @@ public class ArenaRankPanel : MonoBehaviour {
         instance_ = this;
         MoreDetail.gameObject.SetActive(false);
         UtilManager.SetClipPanelWork(transform);
-        CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_quit.transform), new CtrlEventManager.StaticCallBack(Quit));
+        CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_quit.transform), new StaticCallBack(Quit));
 	}
 
     /// <summary>

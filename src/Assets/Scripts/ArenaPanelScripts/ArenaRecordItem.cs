@@ -1,5 +1,4 @@
 using UnityEngine;
-using netInterface;
 
 /// <summary>
 /// Arena record item.竞技面板战斗回放记录项
@@ -51,7 +50,7 @@ public class ArenaRecordItem : MonoBehaviour {
         player_head.mainTexture = ResourceManager.GetHeroHeadTexture(info.iconId.ToString(), true);
         player_offset.text = info.rank.ToString();
         player_time.text = GetTimeString(info.time);
-        CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_fight.transform), new CtrlEventManager.StaticCallBack(IntoFight));
+        CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_fight.transform), new StaticCallBack(IntoFight));
     }
 
     private void IntoFight(CtrlEventAcceptor acceptor, int flag, object obj)

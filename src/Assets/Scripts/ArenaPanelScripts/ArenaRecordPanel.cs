@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using netInterface;
 
 /// <summary>
 /// Arena record panel.竞技面板战斗回放按钮预设
@@ -21,7 +20,7 @@ public class ArenaRecordPanel : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         UtilManager.SetClipPanelWork(transform);
-        CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_quit.transform), new CtrlEventManager.StaticCallBack(Quit));
+        CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_quit.transform), new StaticCallBack(Quit));
         instance = this;
     }
 

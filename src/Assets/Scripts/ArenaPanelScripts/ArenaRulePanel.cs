@@ -1,5 +1,4 @@
 using UnityEngine;
-using netInterface;
 
 public class ArenaRulePanel : MonoBehaviour {
     public UISprite btn_quit;
@@ -8,7 +7,7 @@ public class ArenaRulePanel : MonoBehaviour {
 
 	void Start () {
         UtilManager.SetClipPanelWork(transform);      
-        CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_quit.transform), new CtrlEventManager.StaticCallBack(Quit));
+        CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_quit.transform), new StaticCallBack(Quit));
 
         SetRulePanel();
 	}

@@ -499,7 +499,7 @@ public class MapPanel : MonoBehaviour {
         return isChange;
     }
     private void MapInfoSen() {
-        BinaryStream bs = new BinaryStream((ushort)GameProtocol.GAMEPROTOCOL_QUESTDATA_REQ);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.GET_MAP);
         uint begId = 0;
         if (curMapType == MAP_NORMAL) {
             begId = (uint)(curMap + 1);

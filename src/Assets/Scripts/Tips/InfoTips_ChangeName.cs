@@ -44,7 +44,7 @@ public class InfoTips_ChangeName : MonoBehaviour
 		string goName = GamePath.S_PATH_UI + PREFAB_ARENAPANEL;
 		GameObject go = ResourceManager.GetPrefabInstance (goName, transform.parent, 0, 0, " ");
 		
-		BinaryStream wStream = new BinaryStream((ushort)ProtoIndex.JJC_LOOK);
+		BinaryStream wStream = new BinaryStream((ushort)MSGTYPE_C2LOGIC.OPEN_JJC);
 		wStream.WriteString(input_name.value);
 		
 		List<float> Lineup = new List<float>();
@@ -113,7 +113,7 @@ public class InfoTips_ChangeName : MonoBehaviour
 
 	void setPlayerNameSen(CtrlEventAcceptor acceptor, int flag, System.Object obj)
 	{
-		BinaryStream bStream = new BinaryStream((ushort)ProtoIndex.SETNAME_SEN);
+		BinaryStream bStream = new BinaryStream((ushort)MSGTYPE_C2LOGIC.MODIFY_NAME);
 		bStream.WriteString (input_name.value);
 		GameCenter.instance_.network_.StreamToServer (bStream);
 	}

@@ -61,7 +61,7 @@ public class SoldTips : MonoBehaviour {
     }
     public void SoldItemSen(CtrlEventAcceptor acceptor, int flag, object obj)
     {
-        BinaryStream outData = new BinaryStream((ushort)OperateCommandSet.SELL);
+        BinaryStream outData = new BinaryStream((ushort)MSGTYPE_C2LOGIC.SELL_ITEM);
         UtilManager.Log("出售数量：" + soldlist.Count);
         outData.WriteUShort((ushort)soldlist.Count);
         foreach (Save2DBStr it in soldlist)

@@ -186,7 +186,7 @@ public class OperationPanel : GuildMan
 
     void RemoveMemberSen(CtrlEventAcceptor acceptor, int flag, object obj)
     {
-        BinaryStream ss = new BinaryStream((ushort)Protocol.C2S_PARTY_KICK);
+        BinaryStream ss = new BinaryStream((ushort)MSGTYPE_C2LOGIC.OUT_MEMBER);
         ss.WriteUint(playerID);
         GameCenter.instance_.network_.StreamToServer(ss);
     }
@@ -205,7 +205,7 @@ public class OperationPanel : GuildMan
     void SetPositionSen(CtrlEventAcceptor acceptor, int flag, object obj)
     {
         ChangePosition = (byte)flag;
-        BinaryStream ss = new BinaryStream((ushort)Protocol.C2S_PARTY_APPOINT);
+        BinaryStream ss = new BinaryStream((ushort)MSGTYPE_C2LOGIC.SET_POSITION);
         ss.WriteUint(playerID);
         ss.WriteByte((byte)flag);
         GameCenter.instance_.network_.StreamToServer(ss);

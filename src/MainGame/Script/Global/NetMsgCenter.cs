@@ -23,7 +23,7 @@ public class NetMsgCenter
         if (s_ProcessNetMsgs.ContainsKey(msgId))
         {
 		UtilManager.Log("read msgId ok is " + msgId);
-		if( msg.msgID != (ushort)MsgClientServer.ClientServerID.CMSG_LOGIN_ASK && msg.msgID != (ushort)MsgClientServer.ClientServerID.CMSG_MFASK )
+		if( msg.msgID != (ushort)MSGTYPE_C2LOGIN.HEARTBEAT && msg.msgID != (ushort)MSGTYPE_C2LOGIC.HEARTBEAT )
 		{
 			GameCenter.instance_.WaittingServerTips_Cancel( );
 		}

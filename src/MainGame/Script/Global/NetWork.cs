@@ -60,7 +60,15 @@ public class NetWork
     {
         NetWork netWork = (NetWork)ar.AsyncState;
         Socket s = netWork.mSocket;
-        int recvLen = s.EndReceive( ar );
+        int recvLen = 0;
+        try
+        {
+            recvLen = s.EndReceive( ar );
+        }
+        catch (Exception e)     //断开后未完成的接收
+        {
+            UtilManager.Log("recv end " + e.Message);
+        }
 
         if (recvLen > 0)
         {
@@ -126,7 +134,7 @@ public class NetWork
     {
         lock (lockObject)
         {
-            if( msg.msgID != (ushort)MsgClientServer.ClientServerID.CMSG_LOGIN_ASK && msg.msgID != (ushort)MsgClientServer.ClientServerID.CMSG_MFASK )
+            if( msg.msgID != (ushort)MSGTYPE_C2LOGIN.HEARTBEAT && msg.msgID != (ushort)MSGTYPE_C2LOGIC.HEARTBEAT )
             {
                 GameCenter.instance_.WaittingServerTips( );
             }

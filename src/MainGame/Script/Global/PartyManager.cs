@@ -16,7 +16,7 @@ public class PartyManager
     public void RefreshSen( CallBack callBack )
     {
         RefreshCallBack_ = callBack;
-        BinaryStream sendMsg = new BinaryStream( (UInt16)MsgClientServer.ClientServerID.CMSG_PARTY_REFRESH_SEN );
+        BinaryStream sendMsg = new BinaryStream( (UInt16)MSGTYPE_C2LOGIC.GET_HIRER );
         GameCenter.instance_.network_.StreamToServer( sendMsg );
     }
     public void RefreshRet( List<party_hire_t> hireList )
@@ -29,7 +29,7 @@ public class PartyManager
     public void AddHire( UInt32 heroId,CallBack callBack )
     {
         AddHireCallBack_ = callBack;
-        BinaryStream sendMsg = new BinaryStream( (UInt16)MsgClientServer.ClientServerID.CMSG_PARTY_ADDHIRE_SEN );
+        BinaryStream sendMsg = new BinaryStream( (UInt16)MSGTYPE_C2LOGIC.JOIN_HIRER );
         sendMsg.WriteUint( heroId );
         GameCenter.instance_.network_.StreamToServer( sendMsg );
     }

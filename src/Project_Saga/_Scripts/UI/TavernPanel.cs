@@ -5,8 +5,8 @@ public class TavernPanel : MonoBehaviour
 {
     int Spacing = 10;
     int BorderHeight = 5;
-    ChoukaType ct;
-    bool isBuyOne;
+    public ChoukaType ct;
+    public bool isBuyOne;
 
     /// <summary>
     /// 动画控制prefab变量
@@ -137,7 +137,7 @@ public class TavernPanel : MonoBehaviour
 
     void GetFreeTimeSen()
     {
-        BinaryStream bs = new BinaryStream((ushort)MsgIdEnum.GET_FREETIME_CS);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.GET_CHOUKA);
         GameCenter.instance_.network_.StreamToServer(bs);
     }
 
@@ -368,7 +368,7 @@ public class TavernPanel : MonoBehaviour
             }
         }
 
-        BinaryStream bs = new BinaryStream((ushort)MsgIdEnum.REQ_CHOUKA_CS);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.CHOUKA);
 
         bs.WriteByte((byte)ct);
 

@@ -140,7 +140,7 @@ public class LotteryPanel : MonoBehaviour
                 {
                     if (GetGoods[j].first == (uint)ShopType.Suipian)
                     {
-                        CSuipianInfo suipian = DataManager.GetSuipianInfo(this.GetGoods[j].second);
+                        CSuipianInfo suipian = DataManager.GetSuipianInfo((uint)this.GetGoods[j].second);
                         if (this.GetGoods[i].second == suipian.changeId && i > j)
                         {
                             ThirdStr cell = this.GetGoods[i];
@@ -299,7 +299,7 @@ public class LotteryPanel : MonoBehaviour
             tp = gLottery.GetComponent<TweenPosition>();
             LotteryGoods ggoods = gLottery.GetComponent<LotteryGoods>();
 
-            ggoods.Init((ShopType)this.GetGoods[nowIndex].first, this.GetGoods[nowIndex].second, this.GetGoods[nowIndex].third);
+            ggoods.Init((uint)this.GetGoods[nowIndex].first, (uint)this.GetGoods[nowIndex].second, (uint)this.GetGoods[nowIndex].third);
             CtrlEventManager.AddPressListen(UtilManager.GetFullName(gLottery.transform), ShowItemDetails);
             tp.to = Vector3.up * (-gLottery.GetComponent<UITexture>().height + tp.to.y);
             tp.AddOnFinished(CreateOneFinished);
@@ -351,7 +351,7 @@ public class LotteryPanel : MonoBehaviour
             var u = z1 > 0 ? h * 2 - nowIndex % 3 * h / 2 * 3 : -h + nowIndex % 3 * h / 2 * 3;
 
             LotteryGoods ggoods = gLottery.GetComponent<LotteryGoods>();
-            ggoods.Init((ShopType)this.GetGoods[nowIndex].first, this.GetGoods[nowIndex].second, this.GetGoods[nowIndex].third);
+            ggoods.Init((uint)this.GetGoods[nowIndex].first, (uint)this.GetGoods[nowIndex].second, (uint)this.GetGoods[nowIndex].third);
             gLottery.name = PREFAB_LOTTERYGOODS + nowIndex;
             CtrlEventManager.AddPressListen(UtilManager.GetFullName(gLottery.transform), ShowItemDetails);
 
@@ -392,7 +392,7 @@ public class LotteryPanel : MonoBehaviour
             tp.duration = 0.3f;
 
             LotteryGoods ggoods = gLottery.GetComponent<LotteryGoods>();
-            ggoods.Init((ShopType)this.GetGoods[nowIndex].first, this.GetGoods[nowIndex].second, this.GetGoods[nowIndex].third);
+            ggoods.Init((uint)this.GetGoods[nowIndex].first, (uint)this.GetGoods[nowIndex].second, (uint)this.GetGoods[nowIndex].third);
             gLottery.name = PREFAB_LOTTERYGOODS + nowIndex;
             CtrlEventManager.AddPressListen(UtilManager.GetFullName(gLottery.transform), ShowItemDetails);
             tr = gLottery.GetComponent<TweenRotation>();

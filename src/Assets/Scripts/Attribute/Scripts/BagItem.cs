@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using netInterface;
 
 /// <summary>
 /// 背包条目脚本.
@@ -143,11 +142,11 @@ public class BagItem : MonoBehaviour
 
                     if (hi == null || hi.star < 5)
                     {
-                        uint count = hi == null ? suipianinfo.count : DataManager.GetStarCost(hi.star).count;
+                        uint needCount = hi == null ? suipianinfo.count : DataManager.GetStarCost(hi.star).count;
                         var Count2 = UtilManager.GetPlayerManager().GetSuipianHeroCount(cHeroInfo.id);
                         ItemName = string.Format(
                                     UtilManager.SuipianHeroName + "{0}([{1}]{2}[-]/[00ff00]{3}[-])",
-                                    cHeroInfo.name, Count2 >= (long)count ? "00ff00" : "ff0000", Count2, count);
+                                    cHeroInfo.name, Count2 >= (long)needCount ? "00ff00" : "ff0000", Count2, needCount);
                     }
                     else
                     {

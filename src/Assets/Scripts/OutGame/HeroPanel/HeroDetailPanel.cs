@@ -237,7 +237,7 @@ public class HeroDetailPanel : MonoBehaviour {
 	}
 	void UpStarSen(CtrlEventAcceptor acceptor, int flag, object obj)
 	{
-		BinaryStream os = new BinaryStream((ushort)NetWorkConst.UPSTAR);
+		BinaryStream os = new BinaryStream((ushort)MSGTYPE_C2LOGIC.HERO_JINHUA);
 		os.WriteUint(heroinfo.heroId);
 
 
@@ -270,7 +270,7 @@ public class HeroDetailPanel : MonoBehaviour {
 		}
 		if(heroinfo.equips.Count == 6)
 		{
-			BinaryStream os = new BinaryStream((ushort)NetWorkConst.UPJIE);
+			BinaryStream os = new BinaryStream((ushort)MSGTYPE_C2LOGIC.HERO_JINJIE);
 			os.WriteUint(heroinfo.heroId);
 
 			GameCenter.instance_.network_.StreamToServer(os);
@@ -353,7 +353,7 @@ public class HeroDetailPanel : MonoBehaviour {
 		this.gameObject.SetActive(true);
 		detail_union.SetActive(false);
 		heroinfo = hero;
-		byte guideState = UtilManager.GetPlayerManager().GetGuideState(FirstHelpManager.OPENSKILLPOINT);
+		byte guideState = UtilManager.GetPlayerManager().GetGuideState((uint)FirstHelpManager.OPENSKILLPOINT);
 		if(guideState == FirstHelpManager.HELP_NULL)
 		{
 			PlayerInfo playerInfo = UtilManager.GetPlayerInfo();
@@ -444,7 +444,7 @@ public class HeroDetailPanel : MonoBehaviour {
 		{
 			int state = HeroDetail_Equip.GetHeroEquipStatus(hero,i);
 			UILabel label = hero_equip[i].gameObject.GetComponentInChildren<UILabel>();
-			CEquipInfo equipInfo = DataManager.GetEquipInfo(info.jie[hero.jie][i]);
+			CEquipInfo equipInfo = DataManager.GetEquipInfo((uint)info.jie[hero.jie][i]);
 
 			hero_equip[i].mainTexture = null;
 
@@ -650,7 +650,7 @@ public class HeroDetailPanel : MonoBehaviour {
 			{
 				label.text = string.Empty;
 				hero_equip_color[i].gameObject.SetActive(true);
-				CEquipInfo equipInfo = DataManager.GetEquipInfo(info.jie[hero.jie][i]);
+				CEquipInfo equipInfo = DataManager.GetEquipInfo((uint)info.jie[hero.jie][i]);
 				hero_equip[i].mainTexture = ResourceManager.GetItemTexture(equipInfo.iconId.ToString());
 				hero_equip_color[i].spriteName = UtilManager.color_EquipName + equipInfo.pingzhi;
 

@@ -84,7 +84,7 @@ public class InfoPanel : MonoBehaviour
 	void QuitPartySen(CtrlEventAcceptor acceptor, int flag, object obj)
 	{
         UtilManager.Log("发出退出公会请求");
-		BinaryStream bs = new BinaryStream(BSProtoType.CS_PARTY_QUIT);
+		BinaryStream bs = new BinaryStream(MSGTYPE_C2LOGIC.LEAVE_PARTY);
 		GameCenter.instance_.network_.StreamToServer(bs);
 	}
 	

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DataCenter;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;

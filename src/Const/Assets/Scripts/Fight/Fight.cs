@@ -441,7 +441,7 @@ public class Fight{
 					}
 
 					//读取配置计算金钱数量
-					int fightMapPoint=MapInfoPanel.instance_.mapPointInfo.point;
+					uint fightMapPoint=MapInfoPanel.instance_.mapPointInfo.point;
 					CMapPoint mp=DataManager.GetMapPoint(fightMapPoint);
 					CMapInfo map=DataManager.GetMapInfo(mp.map);
 					CMonster monster=DataManager.GetMonster(target.heroInfo_.monsterId);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NetWork;
 public class PowerScript : UnityEngine.MonoBehaviour {
 
 	//体力提示界面

@@ -94,7 +94,7 @@ public class SoulTujingPanel : MonoBehaviour {
 		if(mapsList.Count == 0)return;
 		getMapPointList.Clear();
 		getMapPointList = mapsList;
-		BinaryStream target = new BinaryStream( (ushort)ClientMsgSendDefine.CMSG_GET_MAPINFO);
+		BinaryStream target = new BinaryStream( (ushort)MSGTYPE_C2LOGIC.GET_MAP_UINTS);
 		target.WriteUShort((byte)mapsList.Count);
 		foreach(uint map in mapsList){
 			target.WriteUint(map);

@@ -111,7 +111,7 @@ public class ArenaPanel : MonoBehaviour
 	//打开竞技场向服务器请求信息
 	public void GetArenaInfoSen()
 	{
-		BinaryStream bs = new BinaryStream((ushort)MSG_ROUTE_TYPE.MSG_GET_ARENA_DATA);
+		BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.GETJJC);
 		GameCenter.instance_.network_.StreamToServer(bs);
 	}
 	//服务端返回消息初始化竞技场界面
@@ -158,7 +158,7 @@ public class ArenaPanel : MonoBehaviour
 			UtilManager.IsNullTips(null,"宝石不足无法购买竞技场次数");
 			return;
 		} 
-		BinaryStream bs = new BinaryStream ((ushort)MSG_ROUTE_TYPE.MSG_JING_JI_CHANG_MOREINFO_T); //更新竞技场次数
+		BinaryStream bs = new BinaryStream ((ushort)MSGTYPE_C2LOGIC.BUY_PLAY_COUNT); //更新竞技场次数
 		GameCenter.instance_.network_.StreamToServer (bs);
 	}
 
@@ -180,7 +180,7 @@ public class ArenaPanel : MonoBehaviour
 			UtilManager.IsNullTips(null,"宝石不足无法刷新竞技场冷却时间");
 			return;		
 		}
-		BinaryStream bs = new BinaryStream ((ushort)MSG_ROUTE_TYPE.MSG_JING_JI_CHANG_RESETTIME); //重置竞技场冷却时间
+		BinaryStream bs = new BinaryStream ((ushort)MSGTYPE_C2LOGIC.RESET_COOLDOWN); //重置竞技场冷却时间
 		GameCenter.instance_.network_.StreamToServer (bs);
 	}
 
@@ -197,7 +197,7 @@ public class ArenaPanel : MonoBehaviour
 	//向服务器请求刷新新的对手列表
 	private void GetFighterListSen()
 	{
-		BinaryStream bs = new BinaryStream ((ushort)MSG_ROUTE_TYPE.MSG_GET_JING_JI_CHANG_LSIT); //更新竞技场
+		BinaryStream bs = new BinaryStream ((ushort)MSGTYPE_C2LOGIC.UPDATE_JJC); //更新竞技场
 		GameCenter.instance_.network_.StreamToServer (bs);
 	}
 
@@ -214,7 +214,7 @@ public class ArenaPanel : MonoBehaviour
 	//玩家修改了竞技场阵容向服务器发送
 	public void ChangeJJCTeamListSen()
 	{
-		BinaryStream bs = new BinaryStream ((ushort)MSG_ROUTE_TYPE.MSG_CHANGE_JING_JI_CHANG_DEFENDER);
+		BinaryStream bs = new BinaryStream ((ushort)MSGTYPE_C2LOGIC.CHANGEJJCTEAM);
 		List<float> teamHeroList = new List<float> ();
 		for(int i=0;i<JJCTeamList.Count;i++){
 			if(JJCTeamList[i]!=0){
@@ -245,7 +245,7 @@ public class ArenaPanel : MonoBehaviour
 	//向服务器请求竞技场排名
 	private void GetArenaRankSen(CtrlEventAcceptor acceptor,int flag,object obj)
 	{
-		BinaryStream bs = new BinaryStream ((ushort)MSG_ROUTE_TYPE.MSG_GET_JINGJICHANG_RANK); //获取竞技场排名
+		BinaryStream bs = new BinaryStream ((ushort)MSGTYPE_C2LOGIC.GETTOPJJC); //获取竞技场排名
 		GameCenter.instance_.network_.StreamToServer (bs);
 	}
 
@@ -313,7 +313,7 @@ public class ArenaPanel : MonoBehaviour
 	//跳转到记录界面(向服务器请求,回调中再调用函数)
 	private void GotoRecordSen(CtrlEventAcceptor acceptor,int flag,object obj)
 	{
-		BinaryStream bs = new BinaryStream ((ushort)MSG_ROUTE_TYPE.MSG_GET_JJC_FIGHTRECORD); //打开竞技场战报
+		BinaryStream bs = new BinaryStream ((ushort)MSGTYPE_C2LOGIC.GETJJCEMEMIES); //打开竞技场战报
 		GameCenter.instance_.network_.StreamToServer (bs);
 	}
 

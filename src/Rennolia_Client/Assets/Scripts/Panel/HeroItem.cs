@@ -263,7 +263,7 @@ public class HeroItem : MonoBehaviour {
             }
             else if (equipstatus == HeroDetail_Equip.EQUIP_EQUIP)
             {
-				int equipID = heroData.jie[this.heroinfo.jie][i];
+				int equipID = (int)heroData.jie[this.heroinfo.jie][i];
     			CEquipInfo equipinfo = DataManager.GetEquipInfo((uint)equipID);
                 hero_equipList[i].mainTexture = ResourceManager.GetItemTexture(equipinfo.iconId.ToString());
              }
@@ -340,7 +340,7 @@ public class HeroItem : MonoBehaviour {
 	{
 		isHecheng = true;
 
-		BinaryStream bs=new BinaryStream((ushort)dataType.DT_SUIPIANLIST);
+		BinaryStream bs=new BinaryStream((ushort)MSGTYPE_C2LOGIC.HECHENG_SUIPIAN);
 		bs.WriteUint( suipianTarget.id );
 		GameCenter.instance_.network_.StreamToServer(bs);	
 	}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Rapid;
 
 public class FumoPanel : MonoBehaviour
 {

@@ -82,7 +82,7 @@ public class MapInfoPanel : MonoBehaviour {
 	{
 		if(UtilManager.GetPlayerInfo().baoshi >= 50)
 		{
-			BinaryStream binaryStream = new BinaryStream((ushort)NetEvent.REQ_HIGH_COUNTER);
+			BinaryStream binaryStream = new BinaryStream((ushort)MSGTYPE_C2LOGIC.BUY_MAP_COUNT);
 			binaryStream.WriteUint(mapPointInfo.point);
 			GameCenter.instance_.network_.StreamToServer(binaryStream);
 		}
@@ -193,7 +193,7 @@ public class MapInfoPanel : MonoBehaviour {
 	
 	private void MapSaoDangSen(CtrlEventAcceptor acceptor, int flag, object obj)
 	{
-		BinaryStream binaryStream = new BinaryStream((ushort)NetEvent.REQ_SAODANG);
+		BinaryStream binaryStream = new BinaryStream((ushort)MSGTYPE_C2LOGIC.MAP_SAODANG);
 		UtilManager.Log("请求扫荡：" + mapPointInfo.point + ",次数：" + saoDangNeedCount);
 		binaryStream.WriteUint(mapPointInfo.point);
 		binaryStream.WriteUint((uint)saoDangNeedCount);

@@ -153,7 +153,7 @@ public class HirePanel : MonoBehaviour
     void HeroBackSen(CtrlEventAcceptor acceptor, int flag, object obj)
     {
         HeroBackItem = acceptor.transform.parent.parent.GetComponent<MyHireItem>();
-        BinaryStream bs = new BinaryStream(BSProtoType.CS_HERO_BACK);
+        BinaryStream bs = new BinaryStream(MSGTYPE_C2LOGIC.REMOVE_HIRER);
         bs.WriteUint((uint)flag);
         GameCenter.instance_.network_.StreamToServer(bs);
     }

@@ -773,7 +773,7 @@ public class FightPanel : MonoBehaviour
                         }
                         SpineMgr.ChangeSpineAnimation(fi.ctrl_, SpineStr.win, true, 0.0f);
                     }
-                    BinaryStream bs = new BinaryStream((ushort)CommandID.COMPLETE_FIGHT_ACK);
+                    BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.EXIT_FIGHT);
                     bs.WriteUShort(fightType_);
                     uint point = MapInfoPanel.instance_.mapPointInfo.point;
                     bs.WriteUint(point);
@@ -808,7 +808,7 @@ public class FightPanel : MonoBehaviour
                     else
                     {
                         fight_.ResetSelf();
-                        BinaryStream bs = new BinaryStream((ushort)CommandID.COMPLETE_FIGHT_ACK);
+                        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.EXIT_FIGHT);
                         bs.WriteUShort(fightType_);
                         uint point = MapInfoPanel.instance_.mapPointInfo.point;
                         bs.WriteUint(point);
@@ -843,7 +843,7 @@ public class FightPanel : MonoBehaviour
                         SpineMgr.ChangeSpineAnimation(fi.ctrl_, SpineStr.win, true, 0.0f);
                     }
                 }
-                BinaryStream bs = new BinaryStream((ushort)EXTENDED_ID.JJC_SUCC_C2S);
+                BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.JJC_FIGHT);
                 bs.WriteUint((uint)ArenaPanel.instance_.selectFighterID);
                 bs.WriteByte(fight_.whoWin_);
                 bs.WriteByte((byte)selfs_.Count);

@@ -117,7 +117,7 @@ public class HeroDetail_Hecheng : MonoBehaviour
                         UtilManager.IsNullTips(null, "金币不足，无法合成装备");
                         return;
                     }
-                    BinaryStream bs = new BinaryStream((ushort)NetGlobleDefine.CM.YXPROTOCAL_EQUIP_COMBINE_EQUIP);
+                    BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.HECHENG_EQUIP);
                     bs.WriteUint(itemId);
                     UtilManager.Log("合成装备名字：" + info.name);
                     GameCenter.instance_.network_.StreamToServer(bs);
@@ -130,7 +130,7 @@ public class HeroDetail_Hecheng : MonoBehaviour
                         return;
                     }
 
-                    BinaryStream bs = new BinaryStream((ushort)NetGlobleDefine.CM.YXPROTOCAL_EQUIP_PIECE_COMBINE_EQUIP);
+                    BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.HECHENG_SUIPIAN);
                     bs.WriteUint(info.suipianId);
                     UtilManager.Log("合成装备名字：" + info.name);
                     GameCenter.instance_.network_.StreamToServer(bs);
@@ -611,7 +611,7 @@ public class HeroDetail_Hecheng : MonoBehaviour
         getMapPointList.Clear();
         getMapPointList = mapsList;
 
-        BinaryStream bs = new BinaryStream((ushort)NetGlobleDefine.CM.YXPROTOCAL_QUEST_QUEST_INFO);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.GET_MAP_UINTS);
 
         bs.WriteUShort((UInt16)mapsList.Count);
         foreach (uint mapID in mapsList)

@@ -93,7 +93,7 @@ public class HeroDetail_Null : MonoBehaviour
         }
         getMapPointList.AddRange(mapsList);
 
-        BinaryStream bs = new BinaryStream((ushort)NetGlobleDefine.CM.YXPROTOCAL_QUEST_QUEST_INFO);
+        BinaryStream bs = new BinaryStream((ushort)MSGTYPE_C2LOGIC.GET_MAP_UINTS);
 
         bs.WriteUShort((UInt16)mapsList.Count);
         foreach (uint mapID in mapsList)
