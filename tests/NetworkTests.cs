@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using UnityEngine;
 using Xunit;
 
 public class NetworkTests
@@ -78,5 +79,26 @@ public class NetworkTests
         BinaryStream empty = new BinaryStream(1);
         empty.SetReadPos(BinaryStream.HEAD_SIZE);
         Assert.Throws<IndexOutOfRangeException>(() => empty.ReadString());
+    }
+
+    [Fact]
+    public void HeartbeatGoesOutEveryHeartbeatTimeOfFrameTime()
+    {
+        Scene.Start();
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        Assert.True(GameCenter.instance_.network_.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port));
+        using (Socket server = listener.AcceptSocket())
+        {
+            for (int i = 0; i <= 2 * ConstValue.HEARTBEAT_TIME; i++) EngineHost.Frame(1f);
+            System.Threading.Thread.Sleep(200);
+            byte[] buf = new byte[256];
+            int n = server.Receive(buf);
+            Assert.Equal(3 * BinaryStream.HEAD_SIZE, n);
+            for (int at = 0; at < n; at += BinaryStream.HEAD_SIZE)
+                Assert.Equal(MSGTYPE_C2LOGIN.HEARTBEAT, BitConverter.ToUInt16(buf, at + 2));
+        }
+        GameCenter.instance_.network_.Disconnect();
+        listener.Stop();
     }
 }

@@ -62,13 +62,19 @@ public class UIPanel : UIRect
     public int startingRenderQueue = 3000;
 }
 
-public class UISlider : MonoBehaviour { public float value; public UIWidget foregroundWidget; }
+public class UISlider : MonoBehaviour
+{
+    public float value;
+    public UIWidget foregroundWidget;
+    void Awake() { if (foregroundWidget == null) foregroundWidget = GetComponentInChildren<UIWidget>(); }
+}
 
 public class UIInput : MonoBehaviour
 {
     public UILabel label;
     string value_ = "";
-    public string value { get { return value_; } set { value_ = value ?? ""; if (label != null) label.text = value_; } }
+    public string value { get { return value_; } set { value_ = value ?? ""; if (label == null) Awake(); if (label != null) label.text = value_; } }
+    void Awake() { if (label == null) label = GetComponentInChildren<UILabel>(); }
 }
 
 public class UIButton : MonoBehaviour { public string normalSprite = ""; public bool isEnabled = true; }

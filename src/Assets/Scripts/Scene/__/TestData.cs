@@ -185,7 +185,7 @@ public class TestData : MonoBehaviour {
 					{
 						ok = test4(name);
 					}
-					else if(HadChar(name, ','))
+					else if(HadChar(name, ',') && HadChar(name, ':'))
 					{
 						ok = test3(name);
 					}
