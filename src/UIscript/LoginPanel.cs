@@ -8,6 +8,7 @@ public class LoginPanel : MonoBehaviour {
 	public UIInput userName_, password_;
     public static LoginPanel instance_;
     public static string serverIp_ = "203.0.113.10";                                             //服务器地址（启动参数可改）
+    public static int serverPort_ = Convert.ToInt32("7000");
     private string audioPath = GamePath.S_PATH_AUDIO+"Main/LoginBackMusic";                       
 	// Use this for initialization
 	void Start () {
@@ -38,7 +39,7 @@ public class LoginPanel : MonoBehaviour {
         PlayerPrefs.SetString("useName", username);
         PlayerPrefs.SetString("password", password);
 
-        bool result = GameCenter.instance_.network_.Connect(serverIp_, Convert.ToInt32("7000"));
+        bool result = GameCenter.instance_.network_.Connect(serverIp_, serverPort_);
         UtilManager.Log("result is " + result);
         if (!result)
         {

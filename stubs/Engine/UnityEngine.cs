@@ -365,6 +365,8 @@ namespace UnityEngine
     {
         public const int ArrayLength = 6;
         static Dictionary<string, Type> scripts;
+        // 预制体里代码不按名字找、却带着的脚本部件（由宿主登记）：预制体名 -> 脚本名
+        public static readonly Dictionary<string, string[]> Parts = new Dictionary<string, string[]>();
 
         public static Type ScriptFor(string name)
         {
@@ -398,6 +400,9 @@ namespace UnityEngine
             GameObject go = new GameObject(name, true);
             go.generated = true;
             if (script != null) go.AddComponent(script);
+            string[] parts;
+            if (Parts.TryGetValue(name.Replace("(Clone)", ""), out parts))
+                foreach (string part in parts) Child(go.transform, part, ScriptFor(part));
             go.isAsset = false;
             EngineHost.AddRoot(go);
             EngineHost.ActiveChanged(go, false);
@@ -429,7 +434,7 @@ namespace UnityEngine
             }
         }
         static bool IsObject(Type t) { return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
-        static object Child(Component owner, string name, Type type, int depth)
+        static object Child(Component owner, string name, Type type, int depth = 0)
         {
             GameObject go = new GameObject(name, true);
             go.generated = true;

@@ -2,7 +2,7 @@
 // GameCenter, the AudioManager), opens the login panel as GameCenter.ReloadGame does, runs frames and takes
 // typed commands, one a line, from standard input:
 //   ui | type PATH TEXT | click PATH | key NAME | open NAME | wait SECONDS | quit
-// Options: --server IP (LoginPanel's server address; its own address is the default), --fps N.
+// Options: --server IP[:PORT] (LoginPanel's server address; its own address is the default), --fps N.
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -19,7 +19,12 @@ public static class Player
         Console.OutputEncoding = Encoding.UTF8;
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
-            if (args[i] == "--server") LoginPanel.serverIp_ = args[i + 1];
+            if (args[i] == "--server")
+            {
+                string[] addr = args[i + 1].Split(':');
+                LoginPanel.serverIp_ = addr[0];
+                if (addr.Length > 1) LoginPanel.serverPort_ = int.Parse(addr[1]);
+            }
             else if (args[i] == "--fps") frameTime = 1f / float.Parse(args[i + 1]);
         }
         StartGame();
@@ -54,6 +59,8 @@ public static class Player
     // 第一个场景：UI Root/Camera 上挂 GameCenter，另有 AudioManager
     public static void StartGame()
     {
+        // 主界面预制体上的货币栏
+        Prefab.Parts["MainPanel"] = new[] { "CoinScript", "MoneyScript", "PowerScript" };
         GameObject root = new GameObject("UI Root");
         GameObject camera = new GameObject("Camera");
         camera.transform.parent = root.transform;
