@@ -13,6 +13,7 @@ public static class Scene
     {
         GameCenter.instance_?.Destroy();
         EngineHost.Reset();
+        PlayerPrefs.DeleteAll();
         ResourceManager.s_Instance.Clear();
         ResourceManager.s_Prefabs.Clear();
         Player.StartGame();
