@@ -8,6 +8,7 @@ using Xunit;
 public static class Scene
 {
     static GameServer server;
+    public static GameServer Server { get { return server; } }
 
     public static void Start()
     {

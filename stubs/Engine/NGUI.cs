@@ -8,11 +8,13 @@ public class UIRect : MonoBehaviour
     public float alpha = 1f;
     public GameObject cachedGameObject { get { return gameObject; } }
     public Transform cachedTransform { get { return transform; } }
-    // 最近的上级 UIRect；通用预制体里没有时由上级物体提供一个 UIPanel
+    // 最近的上级 UIRect；通用预制体里没有时由上级物体提供一个 UIPanel，没有脚本的中间物体则作为容器提供一个 UIWidget
     public UIRect parent
     {
         get
         {
+            Transform p = transform.parent;
+            if (p != null && p.gameObject.generated && p.GetComponents<MonoBehaviour>().Length == 0) return p.GetComponent<UIWidget>();
             for (Transform t = transform.parent; t != null; t = t.parent)
                 foreach (UIRect r in t.GetComponents<UIRect>()) return r;
             return transform.parent != null && transform.parent.gameObject.generated ? transform.parent.GetComponent<UIPanel>() : null;
@@ -43,7 +45,9 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
     public string spriteName = "";
-    public UIAtlas atlas;
+    UIAtlas atlas_;
+    // 通用预制体里的精灵带着一个空白图集
+    public UIAtlas atlas { get { if (atlas_ == null && gameObject != null && gameObject.generated) atlas_ = Resources.Load<UIAtlas>(name); return atlas_; } set { atlas_ = value; } }
     public void MakePixelPerfectByScale(int scale)
     {
         UISpriteData sd = atlas != null ? atlas.GetSprite(spriteName) : null;
@@ -77,7 +81,14 @@ public class UIInput : MonoBehaviour
     void Awake() { if (label == null) label = GetComponentInChildren<UILabel>(); }
 }
 
-public class UIButton : MonoBehaviour { public string normalSprite = ""; public bool isEnabled = true; }
+// 按钮：点击时执行编辑器里接好的 onClick
+public class UIButton : MonoBehaviour
+{
+    public string normalSprite = "";
+    public bool isEnabled = true;
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+    void OnClick() { if (isEnabled) foreach (EventDelegate d in onClick.ToArray()) d.Execute(); }
+}
 
 public class UISpriteData { public string name = ""; public int width, height; }
 
@@ -163,8 +174,9 @@ public abstract class UITweener : MonoBehaviour
     int dir = 1;
     public AnimationOrTween.Direction direction { get { return dir < 0 ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; } }
 
-    public void AddOnFinished(EventDelegate.Callback call) { onFinished.Add(new EventDelegate(call)); }
-    public void AddOnFinished(EventDelegate del) { onFinished.Add(del); }
+    // 同一个回调只登记一次（NGUI 的 EventDelegate.Add）
+    public void AddOnFinished(EventDelegate.Callback call) { AddOnFinished(new EventDelegate(call)); }
+    public void AddOnFinished(EventDelegate del) { if (!onFinished.Contains(del)) onFinished.Add(del); }
     public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
     public void RemoveOnFinished(EventDelegate.Callback call) { onFinished.Remove(new EventDelegate(call)); }
     public void PlayForward() { Play(true); }

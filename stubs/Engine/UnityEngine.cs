@@ -365,8 +365,12 @@ namespace UnityEngine
     {
         public const int ArrayLength = 6;
         static Dictionary<string, Type> scripts;
-        // 预制体里代码不按名字找、却带着的脚本部件（由宿主登记）：预制体名 -> 脚本名
+        // 预制体里代码不按名字找、却带着的脚本部件（由宿主登记）：预制体名 -> 脚本名（或 "子物体名:脚本名"）
         public static readonly Dictionary<string, string[]> Parts = new Dictionary<string, string[]>();
+        // 预制体里字段的内容（由宿主登记，键 "脚本.字段"）：指向别处物体的字段 -> 相对路径；标签里原有的文字
+        public static readonly Dictionary<string, string> Links = new Dictionary<string, string>(), Texts = new Dictionary<string, string>();
+        // 预制体里在编辑器中接好、代码不提的其余内容（由宿主登记）：预制体名 -> 实例激活前对它的设置
+        public static readonly Dictionary<string, Action<GameObject>> Setup = new Dictionary<string, Action<GameObject>>();
 
         public static Type ScriptFor(string name)
         {
@@ -399,10 +403,12 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(name, true);
             go.generated = true;
-            if (script != null) go.AddComponent(script);
             string[] parts;
-            if (Parts.TryGetValue(name.Replace("(Clone)", ""), out parts))
-                foreach (string part in parts) Child(go.transform, part, ScriptFor(part));
+            Parts.TryGetValue(name.Replace("(Clone)", ""), out parts);
+            if (script != null && (parts == null || !parts.Contains(script.Name))) go.AddComponent(script);   // 登记为部件的同名脚本在子物体上
+            if (parts != null) foreach (string part in parts) Child(go.transform, part.Split(':')[0], ScriptFor(part.Split(':').Last()));   // "子物体名:脚本名" 或脚本名
+            Action<GameObject> setup;
+            if (Setup.TryGetValue(name.Replace("(Clone)", ""), out setup)) setup(go);
             go.isAsset = false;
             EngineHost.AddRoot(go);
             EngineHost.ActiveChanged(go, false);
@@ -416,7 +422,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector)) || f.IsDefined(typeof(NonSerializedAttribute))) continue;
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute))) continue;
                     if (f.GetValue(c) != null) continue;
                     Type ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(c, "");
@@ -436,6 +442,15 @@ namespace UnityEngine
         static bool IsObject(Type t) { return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
         static object Child(Component owner, string name, Type type, int depth = 0)
         {
+            string key = owner.GetType().Name + "." + name, s;
+            Transform at = Links.TryGetValue(key, out s) ? owner.transform.Find(s) : owner.transform.FindExisting(name);
+            if (at != null)
+            {
+                if (type == typeof(GameObject) || type == typeof(Transform)) return type == typeof(Transform) ? (object)at : at.gameObject;
+                Component had = at.gameObject.GetComponent(type);
+                if (had is UILabel hl && Texts.TryGetValue(key, out s)) hl.text = s;
+                return had;
+            }
             GameObject go = new GameObject(name, true);
             go.generated = true;
             go.transform.SetParent(owner.transform, false);
@@ -445,6 +460,7 @@ namespace UnityEngine
             Component comp = (Component)Activator.CreateInstance(type, true);
             comp.Attach(go);
             go.components.Add(comp);
+            if (comp is UILabel l && Texts.TryGetValue(key, out s)) l.text = s;
             FillFields(comp, depth + 1);
             return comp;
         }
@@ -479,6 +495,7 @@ namespace UnityEngine
         // 清空场景（测试与重新开始用）
         public static void Reset()
         {
+            foreach (GameObject g in AllObjects().ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }   // 旧场景的物体随之销毁
             roots.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear(); pendingDestroy.Clear();
             Time.time = 0; Time.frameCount = 0; Input.Clear(); QuitRequested = false;
         }

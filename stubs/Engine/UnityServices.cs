@@ -61,7 +61,10 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(type))
             {
                 GameObject holder = Prefab.Asset(path);
-                return holder.AddComponent(type);
+                Component c = holder.AddComponent(type);
+                if (c is UIAtlas atlas)   // 空白图集：几帧空白精灵（帧动画取第一帧）
+                    for (int i = 0; i < UISpriteAnimation.BlankFrames; i++) atlas.spriteList.Add(new UISpriteData { name = holder.name + i });
+                return c;
             }
             Object art = (Object)Activator.CreateInstance(type, true);
             art.name = Path.GetFileName(path);

@@ -14,7 +14,7 @@ public partial class Account
 
     public uint Id;
     public string Accout, Password, Name = "";
-    public uint Tili, Gold, Baoshi, IconId, GonghuiId, Exp, CreateTime, OfflineTime, Guide;
+    public uint Gold, Baoshi, IconId, GonghuiId, Exp, CreateTime, OfflineTime, Guide;
     public string GonghuiName = "";
     public ushort Level = 1;
     public byte SkillPoint, BuySkillPointCount, BaoshiToGoldCount, BuyTiliCount, Vip;

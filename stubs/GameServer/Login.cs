@@ -65,6 +65,7 @@ public partial class GameServer
         s.Account = a;
         a.RegenTili();
         a.RegenSkillPoints();
+        a.RefreshTasks();
         BinaryStream r = Reply(MSGTYPE_LOGIC2C.ENTER_GAME, 0);
         r.WriteUint(Account.Now);
         WritePlayer(r, a);

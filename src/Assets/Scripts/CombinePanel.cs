@@ -61,6 +61,7 @@ public class CombinePanel : MonoBehaviour {
 		UtilManager.IsNullTips(null, "碎片合成成功");
 		
 		GameCenter.instance_.playerMgr_.RemoveSuipianList(combineId,int.Parse(need_suipian.text));
+		UtilManager.RefreshGold(-int.Parse(cost_lab.text));
 		CSuipianInfo SuipianInfo = DataManager.GetSuipianInfo(combineId);
 		GameCenter.instance_.playerMgr_.AddEquipList(SuipianInfo.changeId,1);
 		BagCombinePanel.instance_.CreateBagCombineItem();

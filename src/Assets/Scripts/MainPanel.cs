@@ -310,6 +310,8 @@ public class MainPanel : MonoBehaviour
 
     void OpenCavernsPanel(CtrlEventAcceptor acceptor, int flag, System.Object obj)
     {
+        string path = GamePath.S_PATH_UI + PREFAB_CAVERNSTRANSITPANEL;
+        GameObject go = ResourceManager.GetPrefabInstance(path, transform.parent, 0.0f, 0.0f, " ");
     }
     void OpenHeroTrialPanel(CtrlEventAcceptor acceptor, int flag, System.Object obj)
     {

@@ -146,7 +146,7 @@ public static class UtilManager
     public static void SetTips_Control(string title, string content, int btnCount = 1, StaticCallBack cb = null)
     {
         Transform parent = TipsParent();
-        GameObject go = parent == null ? null : ResourceManager.GetPrefabInstance(GamePath.S_PATH_UI + "TipPanel_Control", parent, 0, 0, "TipPanel_Control");
+        GameObject go = parent == null ? null : ResourceManager.GetPrefabInstance(GamePath.S_PATH_UI + "TipPanel_Control", parent, 0, 0, "TipsPanel_Control");
         if (go != null)
         {
             go.GetComponent<TipPanel_Control>().SetTips_Control(title, content, btnCount, cb);
@@ -385,15 +385,11 @@ public static class UtilManager
     }
 
     /************地图、战斗************/
-    //服务器下发的关卡信息，还没有时为未通关
+    //服务器下发的关卡信息，还没有取到时为 null
     public static map_point GetServerMapPoint(uint id)
     {
         int idx = (int)id - 1;
-        if (idx >= 0 && idx < MapList_Data.Count && MapList_Data[idx] != null)
-            return MapList_Data[idx];
-        map_point mp = new map_point();
-        mp.point = id;
-        return mp;
+        return idx >= 0 && idx < MapList_Data.Count ? MapList_Data[idx] : null;
     }
 
     public static HeroInfo MakeMonster(uint id)

@@ -227,6 +227,7 @@ public class HeroDetailPanel : MonoBehaviour {
 				return ;
 			}
 			
+			UpCost = (int)upStar.cost;
 			string goldCost = string.Format("进化需花费{0:d}金币，是否继续？",upStar.cost);
 			UtilManager.SetTips_Control(string.Empty,goldCost,2,UpStarSen);
 		}

@@ -209,6 +209,7 @@ public class ArenaPanel : MonoBehaviour
 			return;		
 		}
 		FighterList = fighterlist;
+		RefreshFighterList ();
 	}
 
 	//玩家修改了竞技场阵容向服务器发送

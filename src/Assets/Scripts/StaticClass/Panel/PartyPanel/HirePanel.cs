@@ -167,7 +167,7 @@ public class HirePanel : MonoBehaviour
 
         Content_Title.text = "[000000]已派出佣兵数量: [ff8f38]" + MyHireList.Count + "/" + CanSenHireMax;
         UtilManager.Log("增加佣兵佣金" + HeroBackItem.GoldNum.text);
-        UtilManager.RefreshMoney(int.Parse(HeroBackItem.GoldNum.text));
+        UtilManager.RefreshGold(int.Parse(HeroBackItem.GoldNum.text));
         HeroBackItem.Init();
         HeroBackItem = null;
         RefreshSelectHero();

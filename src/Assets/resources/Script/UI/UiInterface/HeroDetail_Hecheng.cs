@@ -154,7 +154,7 @@ public class HeroDetail_Hecheng : MonoBehaviour
     public void EquipHechengRet()
     {
         UtilManager.IsNullTips(null, "合成装备成功");
-        UtilManager.RefreshGold(int.Parse(lab_cost.text));
+        UtilManager.RefreshGold(-int.Parse(lab_cost.text));
         // 增加装备
         uint id = pageEquipID[curPage];
         CEquipInfo info = DataManager.GetEquipInfo(id);
