@@ -109,6 +109,9 @@ public class CampaignTests
         Assert.Equal(new[] { baoshi - 1, gold + 2 * 191 }, new[] { a.Baoshi, a.Gold });
         Assert.True(a.Count(a.Items, 1) >= potions + 6);                 // 每次另得 3 瓶小经验药水（地图经验×5）
         Same(a);
+        Assert.True(Shown(I + "SaoDangPanel(Clone)/btn_quit1"), "shown to the end");
+        Click(I + "SaoDangPanel(Clone)/btn_quit1");
+        Assert.True(Scene.WaitFor(() => GameObject.Find(R + I + "SaoDangPanel(Clone)") == null));
     }
 
     [Fact]

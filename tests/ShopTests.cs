@@ -52,21 +52,21 @@ public class ShopTests
     }
 
     [Fact]
-    public void TavernGivesAFreeDrawThenTenForGold()
+    public void TavernTenDrawIsPaidAndTheSingleDrawIsFree()
     {
         Scene.Login("tavern");
         Account a = Scene.Server.Accounts["tavern"];
         Player.Run("click UI Root/Camera/MainPanel/btn_chouka");
         Assert.True(Tip("免费次数:5/5"));
-        Player.Run("click " + Tavern + "/Green_Buy_One");
-        Assert.True(Scene.WaitFor(() => GameObject.Find("UI Root/Camera/LotteryPanel(Clone)") != null));
-        Assert.Equal(4, a.QingtongFree);
-        Assert.Equal(Account.SeedGold, a.Gold);
+        Player.Run("click " + Tavern + "/Green_Buy_Ten");
+        Assert.True(Tip("再抽十次"));
+        Assert.Equal(Account.SeedGold - DataManager.GetChouka(0).cost10, a.Gold);
+        Assert.Equal(5, a.QingtongFree);
         Same(a);
 
-        Player.Run("click " + Tavern + "/Green_Buy_Ten");
-        Assert.True(Scene.WaitFor(() => UtilManager.GetPlayerInfo().gold != Account.SeedGold));
-        Assert.Equal(Account.SeedGold - DataManager.GetChouka(0).cost10, a.Gold);
+        Player.Run("click " + Tavern + "/Green_Buy_One");
+        Assert.True(Scene.WaitFor(() => UtilManager.QingTongFreeCount == 4));
+        Assert.Equal(4, a.QingtongFree);
         Same(a);
     }
 

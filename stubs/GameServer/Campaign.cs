@@ -20,10 +20,12 @@ public partial class GameServer
     public const uint MapUnlimited = 60000, BuyMapCountBaoshi = 50;
     public static Random MapRandom = new Random();
 
+    static CMapInfo MapOf(uint point) { return DataManager.GetMapInfo(DataManager.GetMapPoint(point).map); }
+
     // 关卡进度：没打过为 0 星、state 0；精英次数按天恢复（time = 天数）
     static map_point MapPoint(Account a, uint id)
     {
-        CMapInfo m = DataManager.GetMapInfo(DataManager.GetMapPoint(id).map);
+        CMapInfo m = MapOf(id);
         uint day = Account.Now / 86400;
         map_point p;
         if (!a.MapPoints.TryGetValue(id, out p)) a.MapPoints[id] = p = new map_point { point = id, type = m.type, saodang = m.saodang, time = day };
@@ -42,7 +44,7 @@ public partial class GameServer
     {
         if (id < 1 || id > DataManager.GetAllMapPointCount() || n < 1) return MAP_NO_POINT;
         CMapPoint cp = DataManager.GetMapPoint(id);
-        CMapInfo m = DataManager.GetMapInfo(cp.map);
+        CMapInfo m = MapOf(id);
         uint firstHard = (uint)DataManager.GetMapPointCount(MapPanel.MAP_NORMAL) + 1;
         uint open = cp.type == 0 ? a.CurNormalGatePoint + 1 : Math.Max(a.CurHardGatePoint + 1, firstHard);
         if (a.Level < m.level || id > open || id > firstHard && cp.type == 1 && MapPoint(a, DataManager.GetSameNormalMap(id)).state == 0) return MAP_LOCKED;
@@ -164,7 +166,7 @@ public partial class GameServer
         if (win == 1)
         {
             CMapPoint cp = DataManager.GetMapPoint(id);
-            CMapInfo m = DataManager.GetMapInfo(cp.map);
+            CMapInfo m = MapOf(id);
             map_point p = MapPoint(a, id);
             if (star == 3) p.state = 2; else if (p.state == 0) p.state = 1;
             p.star = Math.Max(p.star, Math.Max(star, (byte)1));
@@ -221,7 +223,7 @@ public partial class GameServer
         }
         if (byScroll) a.Take(a.Items, scroll.id, n); else a.Baoshi -= n;
         CMapPoint cp = DataManager.GetMapPoint(id);
-        CMapInfo m = DataManager.GetMapInfo(cp.map);
+        CMapInfo m = MapOf(id);
         map_point p = MapPoint(a, id);
         if (m.saodang != MapUnlimited) p.saodang -= n;
         uint gold = 0;
@@ -252,13 +254,13 @@ public partial class GameServer
     {
         Account a = Acc(s);
         uint id = req.ReadUInt32();
-        ushort ret = id < 1 || id > DataManager.GetAllMapPointCount() || DataManager.GetMapInfo(DataManager.GetMapPoint(id).map).saodang == MapUnlimited ? MAP_NO_POINT
+        ushort ret = id < 1 || id > DataManager.GetAllMapPointCount() || MapOf(id).saodang == MapUnlimited ? MAP_NO_POINT
             : a.Baoshi < BuyMapCountBaoshi ? MAP_NO_BAOSHI : (ushort)0;
         if (ret == 0)
         {
             map_point p = MapPoint(a, id);
             a.Baoshi -= BuyMapCountBaoshi;
-            p.saodang = DataManager.GetMapInfo(DataManager.GetMapPoint(id).map).saodang;
+            p.saodang = MapOf(id).saodang;
             p.buyCount++;
         }
         s.Send(Reply(MSGTYPE_LOGIC2C.BUY_MAP_COUNT, ret));

@@ -21,6 +21,9 @@ public partial class Account
         {
             Qiandao = 1;
             foreach (Save2DBStr e in EveryTasks) e.first = e.second = 0;
+            BuySkillPointCount = BaoshiToGoldCount = BuyTiliCount = 0;      // 每天的购买、免费抽、竞技场次数
+            QingtongFree = 5;
+            JJCFree = JJCTries;
         }
         Day = day;
         if (QiandaoMonth != month) QiandaoCount = 0;

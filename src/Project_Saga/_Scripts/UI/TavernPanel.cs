@@ -485,7 +485,7 @@ public class TavernPanel : MonoBehaviour
             switch (pit)
             {
                 case PlayeInfoType.Gold:
-                    if (UtilManager.QingTongFreeCount > 0 && UtilManager.QingTongFreeTime <= 0)
+                    if (isBuyOne && UtilManager.QingTongFreeCount > 0 && UtilManager.QingTongFreeTime <= 0)
                     {
                         UtilManager.QingTongFreeCount--;
 
@@ -508,7 +508,7 @@ public class TavernPanel : MonoBehaviour
                     break;
 
                 case PlayeInfoType.Baoshi:
-                    if (UtilManager.GoldFreeTime <= 0)
+                    if (isBuyOne && UtilManager.GoldFreeTime <= 0)
                     {
                         UtilManager.GoldFreeTime = 172800;//24*3600*2
 
