@@ -85,9 +85,8 @@ public class UIInput : MonoBehaviour
 public class UIButton : MonoBehaviour
 {
     public string normalSprite = "";
-    public bool isEnabled = true;
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    void OnClick() { if (isEnabled) foreach (EventDelegate d in onClick.ToArray()) d.Execute(); }
+    void OnClick() { foreach (EventDelegate d in onClick.ToArray()) d.Execute(); }
 }
 
 public class UISpriteData { public string name = ""; public int width, height; }
@@ -130,12 +129,10 @@ public class UIDragScrollView : MonoBehaviour { public UIScrollView scrollView; 
 public class SpringPanel : MonoBehaviour
 {
     public Vector3 target;
-    public float strength = 10f;
     public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
     {
         SpringPanel sp = go.GetComponent<SpringPanel>() ?? go.AddComponent<SpringPanel>();
         sp.target = pos;
-        sp.strength = strength;
         sp.enabled = true;
         return sp;
     }

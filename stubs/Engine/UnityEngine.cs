@@ -27,9 +27,7 @@ namespace UnityEngine
         public override string ToString() { return name; }
 
         public static void Destroy(Object obj, float t = 0f) { if (Alive(obj)) EngineHost.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (Alive(obj)) EngineHost.DestroyNow(obj); }
         public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
-        public static void DontDestroyOnLoad(Object obj) { }
 
         public static Object Instantiate(Object original)
         {
@@ -54,8 +52,6 @@ namespace UnityEngine
         internal Type prefabScript;       // generic prefab: the script of its name
         internal bool generated;          // part of a generic prefab: children and components are supplied on demand
         public Transform transform { get; private set; }
-        public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -186,7 +182,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return go_; } }
         public Transform transform { get { return go_ == null ? null : go_.transform; } }
         public override string name { get { return go_ == null ? base.name : go_.name; } set { if (go_ != null) go_.name = value; } }
-        public string tag { get { return go_.tag; } set { go_.tag = value; } }
         public Camera camera { get { return go_.GetComponent<Camera>(); } }
         public Component GetComponent(Type type) { return go_.GetComponent(type); }
         public T GetComponent<T>() { return go_.GetComponent<T>(); }
@@ -209,7 +204,6 @@ namespace UnityEngine
                 if (gameObject != null && gameObject.activeInHierarchy) EngineHost.EnableChanged(this, value);
             }
         }
-        public bool isActiveAndEnabled { get { return enabled_ && gameObject.activeInHierarchy; } }
     }
 
     public class Coroutine
@@ -221,9 +215,7 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         internal float until = -1f;
@@ -246,8 +238,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, methodName, null); }
         public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, null, routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null, null); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -260,8 +250,6 @@ namespace UnityEngine
 
         public Quaternion localRotation { get { return localRotation_; } set { localRotation_ = value; } }
         public Vector3 localEulerAngles { get { return localRotation_.eulerAngles; } set { localRotation_ = Quaternion.Euler(value); } }
-        public Quaternion rotation { get { return parent_ == null ? localRotation_ : parent_.rotation * localRotation_; } set { localRotation_ = value; } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 position
         {
             get { return parent_ == null ? localPosition : parent_.position + localPosition; }
@@ -355,9 +343,6 @@ namespace UnityEngine
             foreach (Transform child in children.ToList()) child.Collect(list, includeInactive);
         }
         public Vector3 InverseTransformPoint(Vector3 p) { Vector3 s = lossyScale; Vector3 d = p - position; return new Vector3(d.x / s.x, d.y / s.y, d.z / s.z); }
-        public void Rotate(Vector3 euler) { localEulerAngles = localEulerAngles + euler; }
-        public void Translate(Vector3 v) { localPosition = localPosition + v; }
-        public void DetachChildren() { foreach (Transform c in children.ToList()) c.parent = null; }
     }
 
     // 通用预制体：按路径最后一段取同名脚本，序列化字段用同名子物体填充

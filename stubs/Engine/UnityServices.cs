@@ -12,15 +12,12 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get { return time; } }
     }
 
     public static class Debug
     {
         public static TextWriter Out = Console.Error;
         public static void Log(object message) { Out.WriteLine(message); }
-        public static void LogWarning(object message) { Out.WriteLine("warning: " + message); }
-        public static void LogError(object message) { Out.WriteLine("error: " + message); }
         public static void LogException(Exception e) { Out.WriteLine("exception: " + e); }
     }
 
@@ -31,7 +28,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { object v; return values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
         public static int GetInt(string key, int defaultValue = 0) { object v; return values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteAll() { values.Clear(); }
         public static void Save() { }
     }
@@ -92,7 +88,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
@@ -101,15 +96,13 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        static readonly List<Touch> touches = new List<Touch>();
-        public static Vector3 mousePosition;
-        public static int touchCount { get { return touches.Count; } }
-        public static Touch GetTouch(int index) { return touches[index]; }
+        // 没有触屏：宿主只送按键
+        public static int touchCount { get { return 0; } }
+        public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index"); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         // 宿主调用：本帧按下的键、触摸
         public static void PressKey(KeyCode key) { down.Add(key); }
-        public static void AddTouch(Touch t) { touches.Add(t); }
-        internal static void EndFrame() { down.Clear(); touches.Clear(); }
+        internal static void EndFrame() { down.Clear(); }
         internal static void Clear() { EndFrame(); }
     }
 
@@ -126,7 +119,7 @@ namespace UnityEngine
     }
 
     public class AudioListener : Behaviour { }
-    public class Renderer : Component { public Bounds bounds; public Material material; }
+    public class Renderer : Component { public Bounds bounds; }
     public class Collider : Component { public bool enabled = true; }
     public class BoxCollider : Collider { public Vector3 center; public Vector3 size; }
 
@@ -135,20 +128,13 @@ namespace UnityEngine
         float startedAt = -1f;
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop, mute;
+        public bool loop;
         public void Play() { startedAt = Time.time; }
         public void Stop() { startedAt = -1f; }
         public bool isPlaying { get { return startedAt >= 0 && clip != null && (loop || Time.time - startedAt < clip.length); } }
     }
 
-    public class Animator : Behaviour
-    {
-        public string current;
-        public float speed = 1f;
-        public void Play(string stateName) { current = stateName; }
-        public void SetTrigger(string name) { current = name; }
-        public void SetBool(string name, bool value) { }
-    }
+    public class Animator : Behaviour { }
 
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
