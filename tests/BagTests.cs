@@ -41,9 +41,10 @@ public class BagTests
         Click(Bag + "SelectHeroPanel/HeroList/HeroItem_Exp0");
         Assert.True(Scene.WaitFor(() => Text(Bag + "DetailPanel/lab_curcount") == "9"));
         Assert.Equal("3", Text(Bag + "SelectHeroPanel/HeroList/HeroItem_Exp0/hero_lv"));   // 500 经验：1 -> 3 级
+        Assert.True(Scene.WaitFor(() => EveryTaskMgr.GetInstance().GetData()[7].second == 1), "daily task 8 pushed");
 
         Scene.Login("bag_use");
-        HeroInfo h = UtilManager.GetHeroManager().GetHeroInfo(2);
+        HeroInfo h = UtilManager.GetHeroManager().GetHeroInfo(1);
         Assert.Equal(3, h.level);
         Assert.Equal(240u, h.exp);
         Assert.Equal(9, Count(Me.items, 2));

@@ -75,6 +75,29 @@ public class CampaignTests
         Assert.True(Scene.WaitFor(() => GameObject.Find(R + M + "ItemList/MapItem1").GetComponent<MapItem>().isMapPointOpen), "next point");
     }
 
+    // 第二章第 5 关：赢了升级，体力加升级奖励（服务器同客户端）；回到地图读第一个英雄（1 号）的进阶引导
+    [Fact]
+    public void AChapterTwoWinLevelsUpWithItsStaminaAndTheMapReadsTheFirstHero()
+    {
+        Account a = Login("cp_ch2", x =>
+        {
+            x.Heroes.ForEach(h => h.level = 15);
+            x.CurNormalGatePoint = 4;
+            for (uint i = 1; i <= 4; i++) x.MapPoints[i] = new map_point { point = i, star = 3, state = 2, saodang = GameServer.MapUnlimited, time = Account.Now / 86400 };
+            x.Exp = (uint)DataManager.GetPlayerExp(x.Level).second - 1;
+        });
+        uint tili = Me.tili;
+        Click("MainPanel/btn_fight");
+        Assert.True(Shown(M + "ItemList/MapItem1"), "map");
+        Click(M + "ItemList/MapItem1");
+        Assert.True(Shown(I + "btn_ok"), "point");
+        Assert.True(Fight());
+        Assert.Equal(new[] { 21u, tili - 6 + (uint)DataManager.GetPlayerExp(20).fourth, 5u }, new[] { (uint)Me.level, Me.tili, a.CurNormalGatePoint });
+        Same(a);
+        Click(S + "Btn_Contine");
+        Assert.True(Scene.WaitFor(() => (a.Guide >> (FirstHelpManager.FIRSTEQUIPFULL - 1) & 1) == 1), "first hero's guide");
+    }
+
     [Fact]
     public void LosingAFightGivesNothing()
     {
@@ -153,7 +176,7 @@ public class CampaignTests
             Func<uint, uint, ushort> enter = (hero, point) => r.Ret(C.ENTER_FIGHT, (ushort)1, hero, (byte)1, point);
             Assert.Equal(GameServer.MAP_LOCKED, enter(2, 2));                       // 上一关没过
             Assert.Equal(GameServer.MAP_LOCKED, enter(2, 8));                       // 精英第二关
-            Assert.Equal(GameServer.MAP_BAD_TEAM, enter(1, 1));                     // 没有的英雄
+            Assert.Equal(GameServer.MAP_BAD_TEAM, enter(3, 1));                     // 没有的英雄
             Assert.Equal(GameServer.MAP_NO_STAR, r.Ret(C.MAP_SAODANG, 1u, 1u));     // 没三星
             Assert.Equal(GameServer.MAP_NO_POINT, r.Ret(C.EXIT_FIGHT, (ushort)1, 1u, (byte)1, (byte)3));   // 没进关卡
             Assert.Equal(GameServer.MAP_NO_POINT, r.Ret(C.BUY_MAP_COUNT, 1u));      // 普通关卡不限次数

@@ -77,9 +77,9 @@ public class DailyTests
         try { Scene.Login("daily_lvup"); }
         finally { Account.SeedLevel = 20; }
         uint tili = Me.tili;
-        Click(Drag + "btn_quest", Quest + "QuestList/QuestItem2");
-        Assert.Equal("铁锤勇士", Text(Quest + "QuestList/QuestItem2/quest_name"));     // 500 经验：9 → 11 级
-        Click(Quest + "QuestList/QuestItem2", "UI Root/Camera/LevelUpPanel(Clone)");
+        Click(Drag + "btn_quest", Quest + "QuestList/QuestItem1");
+        Assert.Equal("铁锤勇士", Text(Quest + "QuestList/QuestItem1/quest_name"));     // 500 经验：9 → 11 级
+        Click(Quest + "QuestList/QuestItem1", "UI Root/Camera/LevelUpPanel(Clone)");
         Assert.Equal(11, Me.level);
         Assert.Equal("11", Text("UI Root/Camera/LevelUpPanel(Clone)/AfterLevel"));
         Assert.Equal(tili + 12 + 14, Me.tili);              // 9、10 级的体力奖励

@@ -24,34 +24,34 @@ public class HeroTests
         return a;
     }
 
-    // 从地图进英雄界面（技能点引导挂在地图界面上），打开第一个英雄的详情
+    // 从地图进英雄界面（技能点引导挂在地图界面上），打开第一个英雄的详情（第 0 项是可召唤的包子）
     static void OpenFirstHero()
     {
         Click("UI Root/Camera/MainPanel/btn_fight", "UI Root/Camera/MapPanel(Clone)/MainDragPanel(Clone)/btn_hero");
-        Click("UI Root/Camera/MapPanel(Clone)/MainDragPanel(Clone)/btn_hero", Hero + "HeroList/HeroItem0");
-        Click(Hero + "HeroList/HeroItem0", Detail + "hero_name");
+        Click("UI Root/Camera/MapPanel(Clone)/MainDragPanel(Clone)/btn_hero", Hero + "HeroList/HeroItem1");
+        Click(Hero + "HeroList/HeroItem1", Detail + "hero_name");
     }
 
     [Fact]
     public void HeroListAndDetailShowTheAccountsHeroes()
     {
         Scene.Login("hero_list");
-        Click(Drag + "btn_hero", Hero + "HeroList/HeroItem2");
-        string[] names = Enumerable.Range(0, 3).Select(i => Text(Hero + "HeroList/HeroItem" + i + "/hero_name")).ToArray();
-        Assert.Equal(new[] { "[ffffff]包子", "[ffffff]陈国汉", "[ffffff]大锡尔" }, names);
-        Click(Hero + "HeroList/HeroItem0", Detail + "hero_name");
-        Assert.Equal("[ffffff]包子", Text(Detail + "hero_name"));
+        Click(Drag + "btn_hero", Hero + "HeroList/HeroItem3");
+        string[] names = Enumerable.Range(0, 4).Select(i => Text(Hero + "HeroList/HeroItem" + i + "/hero_name")).ToArray();
+        Assert.Equal(new[] { "包子", "[ffffff]陈国汉", "[ffffff]大锡尔", "[ffffff]坦克" }, names);   // 包子未召唤
+        Click(Hero + "HeroList/HeroItem1", Detail + "hero_name");
+        Assert.Equal("[ffffff]陈国汉", Text(Detail + "hero_name"));
         Assert.Equal("20", Text(Detail + "hero_combineCount"));
         Assert.Equal("可装备", Text(Detail + "hero_equip0"));
-        Assert.Equal(new[] { "治愈之笛", "1" }, new[] { Text(Skill + "skill_name0"), Text(Skill + "skill_lv0") });
+        Assert.Equal(new[] { "震地重击", "1" }, new[] { Text(Skill + "skill_name0"), Text(Skill + "skill_lv0") });
     }
 
     [Fact]
     public void SixPiecesOfEquipmentAdvanceTheHero()
     {
         Scene.Login("hero_jie");
-        Click(Drag + "btn_hero", Hero + "HeroList/HeroItem0");
-        Click(Hero + "HeroList/HeroItem0", Detail + "hero_name");
+        Click(Drag + "btn_hero", Hero + "HeroList/HeroItem1");
+        Click(Hero + "HeroList/HeroItem1", Detail + "hero_name");
         for (int i = 0; i < 6; i++)
         {
             Click(Detail + "hero_equip" + i, Equip + "btn");
@@ -59,11 +59,11 @@ public class HeroTests
             Assert.True(Scene.WaitFor(() => GameObject.Find(Equip + "btn") == null && Text(Detail + "hero_equip" + i) == ""), "equip " + i);
         }
         Click(Detail + "btn_upJie", Detail + "HeroUpPanel(Clone)");
-        Assert.Equal("[00ff00]包子", Text(Detail + "hero_name"));
-        Assert.Equal("新技能：音波弹", Text(Detail + "HeroUpPanel(Clone)/skill_name"));
+        Assert.Equal("[00ff00]陈国汉", Text(Detail + "hero_name"));
+        Assert.Equal("新技能：霸王锤", Text(Detail + "HeroUpPanel(Clone)/skill_name"));
 
         Scene.Login("hero_jie");
-        HeroInfo h = UtilManager.GetHeroManager().GetHeroInfo(3);
+        HeroInfo h = UtilManager.GetHeroManager().GetHeroInfo(4);
         Assert.Equal(new[] { 1, 0, 1 }, new[] { (int)h.jie, h.equips.Count, (int)h.skills[1].second });
         Assert.Equal(2, (int)Me.equips.First(x => x.first == 1).second);
     }
@@ -72,18 +72,18 @@ public class HeroTests
     public void StarUpSpendsSoulStonesAndGold()
     {
         Scene.Login("hero_star");
-        uint gold = Me.gold, cost = DataManager.GetStarCost(2).cost;
-        Click(Drag + "btn_hero", Hero + "HeroList/HeroItem0");
-        Click(Hero + "HeroList/HeroItem0", Detail + "btn_upStar");    // 包子 2 星，灵魂石 20/20
+        uint gold = Me.gold, cost = DataManager.GetStarCost(1).cost;
+        Click(Drag + "btn_hero", Hero + "HeroList/HeroItem1");
+        Click(Hero + "HeroList/HeroItem1", Detail + "btn_upStar");    // 陈国汉 1 星，灵魂石 20/10
         Click(Detail + "btn_upStar", Ok);
         Click(Ok, Detail + "HeroUpPanel(Clone)");
-        Assert.Equal(new[] { "0", "40" }, new[] { Text(Detail + "hero_combineCount"), Text(Detail + "hero_combineMaxCount") });
+        Assert.Equal(new[] { "10", "20" }, new[] { Text(Detail + "hero_combineCount"), Text(Detail + "hero_combineMaxCount") });
         Assert.Equal(gold - cost, Me.gold);
 
         Scene.Login("hero_star");
-        Assert.Equal(3, UtilManager.GetHeroManager().GetHeroInfo(3).star);
+        Assert.Equal(2, UtilManager.GetHeroManager().GetHeroInfo(4).star);
         Assert.Equal(gold - cost, Me.gold);
-        Assert.DoesNotContain(Me.suipians, x => x.first == 2);
+        Assert.Equal(10f, Me.suipians.Single(x => x.first == 3).second);
     }
 
     [Fact]
@@ -102,6 +102,7 @@ public class HeroTests
         Assert.Equal(baoshi - DataManager.GetSkillPoint(0).cost, Me.baoshi);
         Assert.Equal(new uint[] { 2, 10, 1, baoshi - DataManager.GetSkillPoint(0).cost },
             new uint[] { (uint)a.Hero(2).skills[0].second, a.SkillPoint, a.BuySkillPointCount, a.Baoshi });
+        Assert.Equal(new[] { 1f, 1f }, new[] { a.EveryTasks[2].second, EveryTaskMgr.GetInstance().GetData()[2].second });   // 日常任务 3：技能升级
     }
 
     [Fact]
@@ -134,8 +135,8 @@ public class HeroTests
         Account a = Prep("hero_fumo", (s, h) => { h.jie = 1; h.equips.Add(new FourthStr { first = 7 }); s.Add(s.Items, 5, 4); });
         uint gold = Me.gold, baoshi = Me.baoshi;
         Click("UI Root/Camera/MainPanel/btn_fumo", Fumo + "btn_openHero1");
-        Click(Fumo + "btn_openHero1", Fumo + "SelectHeroPanel/HeroList/Fumo_HeroItem0");
-        Click(Fumo + "SelectHeroPanel/HeroList/Fumo_HeroItem0", Fumo + "equipList/equip1");
+        Click(Fumo + "btn_openHero1", Fumo + "SelectHeroPanel/HeroList/Fumo_HeroItem1");
+        Click(Fumo + "SelectHeroPanel/HeroList/Fumo_HeroItem1", Fumo + "equipList/equip1");
         Click(Fumo + "equipList/equip1", Fumo + "btn_openBag");
         Click(Fumo + "btn_openBag", Fumo + "ItemList/Fumo_HeroItem0");
         for (int i = 0; i < 4; i++) Click(Fumo + "ItemList/Fumo_HeroItem0");  // 附魔石 ×4 = 200 经验
@@ -159,16 +160,17 @@ public class HeroTests
     [Fact]
     public void SoulStonesSummonAMissingHero()
     {
-        Account a = Prep("hero_call", (s, h) => s.Heroes.RemoveAll(x => x.heroId == 4));
+        Scene.Login("hero_call");
+        Account a = Server("hero_call");
         uint gold = Me.gold;
-        Click(Drag + "btn_hero", Hero + "HeroList/HeroItem2");
+        Click(Drag + "btn_hero", Hero + "HeroList/HeroItem3");
         Assert.Equal("点击召唤", Text(Hero + "HeroList/HeroItem0/hero_combineMid"));   // 灵魂石够的排在前面
         Click(Hero + "HeroList/HeroItem0", Ok);
         Click(Ok);
-        Assert.True(Scene.WaitFor(() => UtilManager.GetHeroManager().GetHeroInfo(4) != null));
-        Assert.Equal(gold - DataManager.GetStarCost(1).cost, Me.gold);
-        Assert.NotNull(a.Hero(4));
-        Assert.Equal(10u, a.Count(a.Suipians, 3));
+        Assert.True(Scene.WaitFor(() => UtilManager.GetHeroManager().GetHeroInfo(3) != null));
+        Assert.Equal(gold - DataManager.GetStarCost(2).cost, Me.gold);
+        Assert.NotNull(a.Hero(3));
+        Assert.Equal(0u, a.Count(a.Suipians, 2));
     }
 
     [Fact]
@@ -193,7 +195,7 @@ public class HeroTests
         r.WriteUint(2); r.WriteByte(2);                       // 第二个技能未开
         BagTests.Refused(r, "升级失败");
         r = new BinaryStream((ushort)MSGTYPE_C2LOGIC.USE_EXP_ITEM);
-        r.WriteUint(1); r.WriteUint(1); r.WriteUint(1);       // 没有 1 号英雄
+        r.WriteUint(3); r.WriteUint(1); r.WriteUint(1);       // 没有 3 号英雄
         BagTests.Refused(r, "使用失败");
         r = new BinaryStream((ushort)MSGTYPE_C2LOGIC.BUY_SKILLPOINT);
         BagTests.Refused(r, "购买技能点失败");                  // 技能点没用完

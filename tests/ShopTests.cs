@@ -87,7 +87,7 @@ public class ShopTests
         Same(a);
 
         Player.Run("click UI Root/Camera/MainPanel/MainDragPanel(Clone)/btn_hero");
-        Player.Run("click UI Root/Camera/HeroPanel(Clone)/HeroList/HeroItem0");
+        Player.Run("click UI Root/Camera/HeroPanel(Clone)/HeroList/HeroItem1");
         Player.Run("click UI Root/Camera/HeroPanel(Clone)/HeroDetail_Skill(Clone)/btn_buySkill");
         Assert.True(Tip("您消耗了1点技能点成功兑换了1点体力"));
         Assert.Equal(UtilManager.MaxSkillPoint - 1, a.SkillPoint);
@@ -126,7 +126,7 @@ public class ShopTests
         Player.Run("click " + Shop + "/btn_quit");
 
         Player.Run("click " + Main + "MainDragPanel(Clone)/btn_hero");
-        Player.Run("click UI Root/Camera/HeroPanel(Clone)/HeroList/HeroItem0");
+        Player.Run("click UI Root/Camera/HeroPanel(Clone)/HeroList/HeroItem1");
         Expect("技能点兑换体力失败", "UI Root/Camera/HeroPanel(Clone)/HeroDetail_Skill(Clone)/btn_buySkill");
         Assert.Equal((0u, 0u), (a.Gold, a.Baoshi));
         PlayerInfo pi = UtilManager.GetPlayerInfo();

@@ -9,7 +9,7 @@ public partial class Account
     // 新账号的初始值（测试可改）
     public static ushort SeedLevel = 20;
     public static uint SeedGold = 100000, SeedBaoshi = 2000;
-    public static int SeedHeroes = 5;
+    public static uint[] SeedHeroes = { 1, 2, 4 };          // 初始英雄（MapPanel：第一个英雄是 1 号，3 号之后用灵魂石召唤）
     public const int SkillPointSeconds = 300, TiliSeconds = 360;   // 每点技能点 / 体力的恢复时间（PowerScript 每 360 秒一点）
 
     public uint Id;
@@ -45,13 +45,14 @@ public partial class Account
         a.Tili = (uint)a.MaxTili;
         a.SkillPoint = (byte)UtilManager.MaxSkillPoint;
         for (int i = 0; i < GameServer.EveryTaskCount; i++) a.EveryTasks.Add(new Save2DBStr());
-        foreach (CHeroInfo h in DataManager.GetHeroInfoList().Take(SeedHeroes))
+        foreach (CHeroInfo h in DataManager.GetHeroInfoList())
         {
+            CSuipianInfo soul = DataManager.GetSuipianInfoByChangeID(h.id);
+            if (Array.IndexOf(SeedHeroes, h.id) < 0) { a.Add(a.Suipians, soul.id, soul.count); continue; }   // 其余英雄：灵魂石够召唤
             a.AddHero(h.id);
             a.Team.Add(h.id);
             foreach (float e in h.jie[0]) a.Add(a.Equips, (uint)e, 1);          // 第一次进阶要的装备
-            CSuipianInfo soul = DataManager.GetSuipianInfoByChangeID(h.id);
-            if (soul != null && soul.type == (byte)SuipianType.Hero) a.Add(a.Suipians, soul.id, 20);
+            a.Add(a.Suipians, soul.id, 20);
         }
         if (a.Heroes.Count > 0) a.IconId = a.Heroes[0].heroId;
         foreach (CItemInfo i in DataManager.GetItemInfoList(ItemType.Exp)) a.Add(a.Items, i.id, 10);

@@ -73,24 +73,13 @@ public partial class GameServer
         }
     }
 
-    // 体力、战队经验（升级同 PlayerManager.AddPlayerExp）、金币
+    // 体力、战队经验（升级加体力，同 PlayerManager.AddPlayerExp、LevelUpPanel）、金币
     static void MapCost(Account a, CMapInfo m, uint n, uint gold)
     {
         a.RegenTili();
         a.Tili -= Math.Min(a.Tili, m.cost * n);
-        a.Exp += m.cost * n;
-        for (uint need; (need = (uint)DataManager.GetPlayerExp(a.Level).second) != 0 && a.Exp >= need; a.Level++) a.Exp -= need;
+        a.AddPlayerExp(m.cost * n);
         a.Gold += gold;
-    }
-
-    // 每日任务 1 普通关卡 / 2 精英关卡（同 EveryTaskMgr.FinishTask）
-    static void MapTask(Account a, uint id, uint n)
-    {
-        Save2DBStr t = a.EveryTasks.ElementAtOrDefault((int)id - 1);
-        if (t == null || t.second != 0) return;
-        uint need = DataManager.GetEveryTask(id).condition;
-        t.first = Math.Min(t.first + n, need);
-        if (t.first >= need) t.second = 1;
     }
 
     [Msg(MSGTYPE_C2LOGIC.GET_MAP)]
@@ -178,13 +167,12 @@ public partial class GameServer
             foreach (uint h in a.FightTeam) HeroFightExp(a, a.Hero(h), m.exp);
             if (cp.type == 0) a.CurNormalGatePoint = Math.Max(a.CurNormalGatePoint, id);
             else a.CurHardGatePoint = Math.Max(a.CurHardGatePoint, id);
-            MapTask(a, 1, 1);
-            if (cp.type == 1) MapTask(a, 2, 1);
-            foreach (CGrowTask t in DataManager.GetGrowTaskList(cp.type == 0 ? GrowTaskType.PtMap : GrowTaskType.JyMap))
-                if (t.condition.Count > 0 && (uint)t.condition[0] == id) a.GrowTasks[(t.id - 1) / 32] |= 1u << (int)((t.id - 1) % 32);
+            EveryTaskDone(s, a, 1, 1);                          // 每日任务 1 普通关卡 / 2 精英关卡
+            if (cp.type == 1) EveryTaskDone(s, a, 2, 1);
         }
         a.FightDrops = new List<Save2DBStr>();
         s.Send(Reply(MSGTYPE_LOGIC2C.EXIT_FIGHT, 0));
+        CheckGrowTasks(s, a);
     }
 
     // 英雄经验：15 级以下或低于战队等级时可升级（同 SettlementPanel.CreateHero）
@@ -241,11 +229,12 @@ public partial class GameServer
                 a.Add(a.Items, i.id, (uint)(exp / (int)i.addValue));
                 exp %= (int)i.addValue;
             }
-        MapTask(a, 1, n);
-        if (cp.type == 1) MapTask(a, 2, n);
+        EveryTaskDone(s, a, 1, (int)n);
+        if (cp.type == 1) EveryTaskDone(s, a, 2, (int)n);
         BinaryStream r = Reply(MSGTYPE_LOGIC2C.MAP_SAODANG, 0);
         r.WriteString(Pair(drops));
         s.Send(r);
+        CheckGrowTasks(s, a);
     }
 
     // 买精英关卡次数：50 宝石，次数回满

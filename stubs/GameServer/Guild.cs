@@ -390,6 +390,7 @@ public partial class GameServer
         r.WriteUint(exp);
         r.WriteByte(mul);
         s.Send(r);
+        EveryTaskDone(s, a, 14, 1);                       // 日常：培养守护兽
     }
 
     static bool ShouhuType(byte t) { return t >= (byte)ChengzhangType.Liliang && t <= (byte)ChengzhangType.Zhili; }

@@ -7,7 +7,7 @@ using System.Linq;
 public partial class GameServer
 {
     public const int FumoGoldPerExp = 184;                                    // 附魔：每点附魔经验的金币（FumoPanel）
-    public const uint ExpItemTask = 3, FumoTask = 4, SkillTask = 8, JinjieTask = 9;
+    public const uint ExpItemTask = 8, FumoTask = 4, SkillTask = 3, JinjieTask = 9;
     public const byte FumoStoneType = 3;                                      // 道具类型：附魔材料
 
     // 穿装备：该位置该阶要的装备，背包里有，英雄等级够

@@ -101,7 +101,7 @@ public partial class GameServer
 {
     public const ushort ERR_DONE = 1, ERR_NOT_FINISHED = 2, ERR_TAKEN = 3, ERR_BAD_ID = 4, ERR_NO_BAOSHI = 5, ERR_NAME = 6, ERR_NAME_USED = 7;
     public const int ChangeNameBaoshi = 100, MaxNameLength = 12, QiandaoTask = 15;
-    static readonly uint[] ClientCountedTasks = { 1, 2, 4, 5, 6, 10 };   // 客户端自己累计的日常任务（不推送）
+    static readonly uint[] ClientCountedTasks = { 1, 2, 3, 4, 5, 6, 10 };   // 客户端自己累计的日常任务（不推送）
 
     // 签到信息：本月已签次数，今天是否已签（无 ret）
     [Msg(MSGTYPE_C2LOGIC.GET_QIANDAO)]
