@@ -167,7 +167,7 @@ public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1f, delay;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
-    float factor, started = -1f;
+    float factor, startAt = -1f;
     int dir = 1;
     public AnimationOrTween.Direction direction { get { return dir < 0 ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; } }
 
@@ -179,20 +179,20 @@ public abstract class UITweener : MonoBehaviour
     public void PlayForward() { Play(true); }
     public void PlayReverse() { Play(false); }
     public void Toggle() { Play(dir < 0); }
-    public void Play(bool forward) { dir = forward ? 1 : -1; started = -1f; enabled = true; }
-    public void ResetToBeginning() { factor = dir > 0 ? 0f : 1f; started = -1f; Sample(factor); }
+    public void Play(bool forward) { dir = forward ? 1 : -1; startAt = -1f; enabled = true; }
+    public void ResetToBeginning() { factor = dir > 0 ? 0f : 1f; startAt = -1f; Sample(factor); }
 
     void Update()
     {
-        if (started < 0) started = Time.time + delay;
-        if (Time.time < started) return;
+        if (startAt < 0) startAt = Time.time + delay;
+        if (Time.time < startAt) return;
         factor += (duration > 0 ? Time.deltaTime / duration : 1f) * dir;
         if (factor >= 1f || factor <= 0f)
         {
             factor = Mathf.Clamp01(factor);
             Sample(factor);
             enabled = false;
-            started = -1f;
+            startAt = -1f;
             foreach (EventDelegate d in onFinished.ToArray()) { d.Execute(); if (d.oneShot) onFinished.Remove(d); }
             return;
         }
