@@ -20,7 +20,7 @@ public class GuildTests
     static bool Shown(string panel) { return Scene.WaitFor(() => GameObject.Find(R + panel.TrimEnd('/')) != null); }
     static void Open(string panel)
     {
-        Player.Run("open PartyTransitPanel");
+        Click("MainPanel/btn_union");
         Assert.True(Shown(panel), panel);
     }
 

@@ -84,6 +84,7 @@ public class MainPanel : MonoBehaviour
         CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_buy_vip11.transform), new StaticCallBack(OpenVip11ShopMenu), 0);
         CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_fumo.transform), new StaticCallBack(OpenFumoMenu), 0);
         CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_mail.transform), new StaticCallBack(OpenMailMenu), 0);
+        CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_union.transform), new StaticCallBack(OpenUnionMenu), 0);
         CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_chouka), new StaticCallBack(OpenTavernMenu), 0);
         CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_gate1.transform), new StaticCallBack(OpenCavernsPanel), 0);
         CtrlEventManager.AddClickListen(UtilManager.GetFullName(btn_gate3.transform), new StaticCallBack(OpenHeroTrialPanel), 0);
@@ -294,7 +295,8 @@ public class MainPanel : MonoBehaviour
     }
     void OpenUnionMenu(CtrlEventAcceptor acceptor, int flag, System.Object obj)
     {
-        UtilManager.IsNullTips(null, "该功能暂未开放");
+        string path = GamePath.S_PATH_UI + PREFAB_UNION;
+        GameObject go = ResourceManager.GetPrefabInstance(path, transform.parent, 0.0f, 0.0f, " ");
     }
     void OpenMailMenu(CtrlEventAcceptor acceptor, int flag, System.Object obj)
     {
