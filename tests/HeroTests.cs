@@ -24,12 +24,12 @@ public class HeroTests
         return a;
     }
 
-    // 从地图进英雄界面（技能点引导挂在地图界面上），打开第一个英雄的详情（第 0 项是可召唤的包子）
+    // 从主界面进英雄界面（没开地图，技能点引导不出），打开第一个英雄（2 级以上）的详情（第 0 项是可召唤的包子）
     static void OpenFirstHero()
     {
-        Click("UI Root/Camera/MainPanel/btn_fight", "UI Root/Camera/MapPanel(Clone)/MainDragPanel(Clone)/btn_hero");
-        Click("UI Root/Camera/MapPanel(Clone)/MainDragPanel(Clone)/btn_hero", Hero + "HeroList/HeroItem1");
+        Click(Drag + "btn_hero", Hero + "HeroList/HeroItem1");
         Click(Hero + "HeroList/HeroItem1", Detail + "hero_name");
+        Assert.Equal("5", Text(Detail + "hero_lv"));
     }
 
     [Fact]

@@ -358,7 +358,7 @@ public class HeroDetailPanel : MonoBehaviour {
 		if(guideState == FirstHelpManager.HELP_NULL)
 		{
 			PlayerInfo playerInfo = UtilManager.GetPlayerInfo();
-			if(playerInfo.level >= 2 && heroinfo.level >= 2)
+			if(playerInfo.level >= 2 && heroinfo.level >= 2 && MapPanel.instance_ != null)
 				FirstHelpManager.setFirstHelp(FirstHelpManager.OPENSKILLPOINT1,MapPanel.instance_.transform,null);
 		}
 		if(Instance_Other == null)
