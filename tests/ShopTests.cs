@@ -58,6 +58,13 @@ public class ShopTests
         Account a = Scene.Server.Accounts["tavern"];
         Player.Run("click UI Root/Camera/MainPanel/btn_chouka");
         Assert.True(Tip("免费次数:5/5"));
+        const string Again = "UI Root/Camera/LotteryPanel(Clone)/";    // 黄金宝箱首抽免费；再抽一次收抽卡面板上写的宝石
+        Player.Run("click " + Tavern + "/Red_Buy_One");
+        Assert.True(Scene.WaitFor(() => a.GoldFreeAt != 0 && GameObject.Find(Again + "LotteryAgain") != null, 10));
+        Player.Run("click " + Again + "LotteryAgain");
+        Assert.True(Scene.WaitFor(() => a.Baoshi != Account.SeedBaoshi));
+        Assert.Equal(GameObject.Find(Again + "AgainMoney").GetComponent<UILabel>().text, (Account.SeedBaoshi - a.Baoshi).ToString());
+        Scene.Wait(1);
         Player.Run("click " + Tavern + "/Green_Buy_Ten");
         Assert.True(Tip("再抽十次"));
         Assert.Equal(Account.SeedGold - DataManager.GetChouka(0).cost10, a.Gold);
@@ -112,6 +119,9 @@ public class ShopTests
         Scene.Wait(1);
         Expect("购买体力失败", Main + "PowerScript/btn_buyTili", Ok);
         Assert.Equal(1000u, a.Baoshi);
+        UtilManager.GetPlayerInfo().buyTiliCount = a.BuyTiliCount;       // 客户端也到了上限：只提示，不发请求
+        Scene.Wait(1);
+        Expect("购买次数已满，不能再购买体力", Main + "PowerScript/btn_buyTili");
         a.Baoshi = 0;
 
         Player.Run("click " + Main + "btn_chouka");

@@ -59,6 +59,10 @@ public class PowerScript : UnityEngine.MonoBehaviour {
 	void IsBuyTili(CtrlEventAcceptor acceptor,int flag,object obj){
 
 		PlayerInfo pi = UtilManager.GetPlayerInfo();
+		if(DataManager.GetTiliCost(pi.buyTiliCount) == null){
+			UtilManager.IsNullTips(null,"购买次数已满，不能再购买体力");
+			return;
+		}
 		int needCost = (int)(DataManager.GetTiliCost(pi.buyTiliCount).second);
 		if((int)pi.baoshi < needCost){
 			UtilManager.IsNullTips(null,"宝石不足，无法购买");
