@@ -56,15 +56,23 @@ public class ShopTests
     {
         Scene.Login("tavern");
         Account a = Scene.Server.Accounts["tavern"];
+        a.Baoshi = 5000;                                                // 够再抽一次，再十连
+        Scene.Login("tavern");
         Player.Run("click UI Root/Camera/MainPanel/btn_chouka");
         Assert.True(Tip("免费次数:5/5"));
-        const string Again = "UI Root/Camera/LotteryPanel(Clone)/";    // 黄金宝箱首抽免费；再抽一次收抽卡面板上写的宝石
+        const string Again = "UI Root/Camera/LotteryPanel(Clone)/";    // 黄金宝箱首抽免费；再抽一次、十连收抽卡面板上写的宝石
         Player.Run("click " + Tavern + "/Red_Buy_One");
         Assert.True(Scene.WaitFor(() => a.GoldFreeAt != 0 && GameObject.Find(Again + "LotteryAgain") != null, 10));
-        Player.Run("click " + Again + "LotteryAgain");
-        Assert.True(Scene.WaitFor(() => a.Baoshi != Account.SeedBaoshi));
-        Assert.Equal(GameObject.Find(Again + "AgainMoney").GetComponent<UILabel>().text, (Account.SeedBaoshi - a.Baoshi).ToString());
-        Scene.Wait(1);
+        foreach (string buy in new[] { Again + "LotteryAgain", Tavern + "/Red_Buy_Ten" })
+        {
+            uint gems = a.Baoshi;
+            Player.Run("click " + buy);
+            Assert.True(Scene.WaitFor(() => a.Baoshi != gems && GameObject.Find(Again + "AgainMoney") != null));
+            Assert.Equal(GameObject.Find(Again + "AgainMoney").GetComponent<UILabel>().text, (gems - a.Baoshi).ToString());
+            Scene.Wait(1);
+            Player.Run("click " + Again + "BackBtn");
+            Assert.True(Scene.WaitFor(() => GameObject.Find(Again + "BackBtn") == null));
+        }
         Player.Run("click " + Tavern + "/Green_Buy_Ten");
         Assert.True(Tip("再抽十次"));
         Assert.Equal(Account.SeedGold - DataManager.GetChouka(0).cost10, a.Gold);
